@@ -9,6 +9,7 @@ using System.IO;
 using System.Resources;
 using CodersLab.Windows.Controls;              // For CodersLab TreeView 
 using System.Globalization;
+using MySqlConnector;
 
 namespace GH615_PC_Utility
 {
@@ -587,7 +588,8 @@ namespace GH615_PC_Utility
                 if (con == null)
                     return null;
                 DataSet userDS = new DataSet();
-
+                using (MySqlDataAdapter da = new MySqlDataAdapter("SELECT id, UserName FROM tbllogin ORDER BY id", con))
+                    da.Fill(userDS, "tbllogin");
                 return userDS;
             }
             catch (Exception)
@@ -596,22 +598,64 @@ namespace GH615_PC_Utility
 
         public bool DelUser(string UName)
         {
-            return true;
+            return UserCommand("DELETE FROM tbllogin WHERE UserName = @name", UName, null) > 0;
         }
 
         public int CheckUser(string UName)
         {
-            return 0;
+            return UserCommand("SELECT COUNT(*) FROM tbllogin WHERE UserName = @name", UName.Trim(), null);
         }
 
+        /// <summary>
+        /// The name also becomes the folder Data\name, so a name that is no valid folder name is
+        /// refused.
+        /// </summary>
         public bool AddUser(string UName)
         {
+            if (UName.Trim() == "" || UName.IndexOfAny(new char[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|' }) >= 0)
+                return false;
+            return UserCommand("INSERT INTO tbllogin (UserName) VALUES (@name)", UName.Trim(), null) > 0;
+        }
+
+        /// <summary>
+        /// Renames the user and the folder of the user's records with it.
+        /// </summary>
+        public bool updateUser(string NewUsernm, string OldUserName)
+        {
+            if (UserCommand("UPDATE tbllogin SET UserName = @new WHERE UserName = @name", OldUserName, NewUsernm.Trim()) <= 0)
+                return false;
+            string dir = AppDomain.CurrentDomain.BaseDirectory + "Data\\";
+            if (Directory.Exists(dir + OldUserName) && !Directory.Exists(dir + NewUsernm.Trim()))
+                Directory.Move(dir + OldUserName, dir + NewUsernm.Trim());
             return true;
         }
 
-        public bool updateUser(string NewUsernm, string OldUserName)
+        /// <summary>
+        /// Runs one statement on tbllogin with @name (and @new) as parameters. Returns the count a
+        /// SELECT gives or the rows changed, and -1 on failure.
+        /// </summary>
+        private int UserCommand(string sql, string name, string newName)
         {
-            return true;
+            try
+            {
+                string con = ConString();
+                if (con == null || con == "First")
+                    return -1;
+                using (MySqlConnection conn = new MySqlConnection(con))
+                using (MySqlCommand cmd = new MySqlCommand(sql, conn))
+                {
+                    cmd.Parameters.AddWithValue("@name", name);
+                    cmd.Parameters.AddWithValue("@new", newName);
+                    conn.Open();
+                    if (sql.StartsWith("SELECT"))
+                        return Convert.ToInt32(cmd.ExecuteScalar());
+                    return cmd.ExecuteNonQuery();
+                }
+            }
+            catch (Exception)
+            {
+                return -1;
+            }
         }
 
         public bool CreateDatabase()

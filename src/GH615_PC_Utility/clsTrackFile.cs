@@ -1650,9 +1650,9 @@ namespace GH615_PC_Utility
                                 Laps->wAvgPower = (ushort)IPAddress.NetworkToHostOrder(Convert.ToInt16(dtTrackLap.Rows[m]["AvgPower"]));
                                 Laps->wMaxPower = (ushort)IPAddress.NetworkToHostOrder(Convert.ToInt16(dtTrackLap.Rows[m]["MaxPower"]));
                                 // Altitudes are truncated to whole metres and narrowed to a 16-bit
-                                // value after the swap.
-                                Laps->sMinAlti = (short)IPAddress.NetworkToHostOrder((int)Convert.ToDouble(dtTrackLap.Rows[m]["MinAltitude"]));
-                                Laps->sMaxAlti = (short)IPAddress.NetworkToHostOrder((int)Convert.ToDouble(dtTrackLap.Rows[m]["MaxAltitude"]));
+                                // value before the swap.
+                                Laps->sMinAlti = IPAddress.NetworkToHostOrder((short)Convert.ToDouble(dtTrackLap.Rows[m]["MinAltitude"]));
+                                Laps->sMaxAlti = IPAddress.NetworkToHostOrder((short)Convert.ToDouble(dtTrackLap.Rows[m]["MaxAltitude"]));
                                 Laps->cMultiSportIndex = Convert.ToByte(dtTrackLap.Rows[m]["MultiSportIndex"]);
                                 i = i + LapSize;
                             }
@@ -1711,6 +1711,182 @@ namespace GH615_PC_Utility
             catch (Exception ex)
             {
                 DevComponents.DotNetBar.MessageBoxEx.Show("Unexpected Application Error Occur, Restart Again", "Administrator");
+                StreamWriter stres = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "errFile.log", true);
+                stres.WriteLine(DateTime.Now);
+                stres.WriteLine(ex.ToString());
+                stres.WriteLine("-------------------------------------------");
+                stres.Close();
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Builds the 0x90 summary packet of the record held in dtTrackLap and dtTrackFile, dated
+        /// dtTrackName: DB_TRAIN2_Pack1 (network order) for the GH-625XT, otherwise DB_TRAIN. Its
+        /// header part is kept in trainHeader / trainHeaderMore, which the lap and point packets
+        /// copy.
+        /// </summary>
+        public bool trackPointsUploadDB2Hdr(DateTime dtTrackName)
+        {
+            if (clsDB.divLgnName625XT)
+                return trackPointsUploadHdr(dtTrackName, typeof(DB_TRAIN2_Pack1));
+            return trackPointsUploadHdr(dtTrackName, typeof(DB_TRAIN));
+        }
+
+        /// <summary>
+        /// The same summary packet as DB_TRAIN2, with temperatures, for the 1000/580P/580B.
+        /// </summary>
+        public bool trackPointsUploadDB2Hdr2(DateTime dtTrackName)
+        {
+            return trackPointsUploadHdr(dtTrackName, typeof(DB_TRAIN2));
+        }
+
+        private bool trackPointsUploadHdr(DateTime dtTrackName, Type summary)
+        {
+            int len = 1 + Marshal.SizeOf(summary);
+            byte[] Track = new byte[len + 4];
+            Track[0] = 0x02;
+            clsSendData.IntToBytes(len, out Track[1], out Track[2]);
+            Track[3] = 0x90;
+            try
+            {
+                // Totals over the laps: times in tenths of a second, maxima, and averages of the
+                // lap averages.
+                int laps = dtTrackLap.Rows.Count, time = 0, dist = 0, cal = 0, maxHR = 0, avgHR = 0, avgCad = 0, bestCad = 0, avgPwr = 0, maxPwr = 0;
+                int minAlt = short.MaxValue, maxAlt = short.MinValue, ascent = 0, descent = 0, avgTemp = 0, minTemp = short.MaxValue, maxTemp = short.MinValue;
+                double maxSpeed = 0;
+                bool temps = dtTrackLap.Columns.Contains("AvgTemp");
+                foreach (DataRow lap in dtTrackLap.Rows)
+                {
+                    time += Convert.ToInt32(TimeSpan.Parse(lap["TotalTime"].ToString()).TotalSeconds) * 10;
+                    dist += Convert.ToInt32(Convert.ToDouble(lap["totalDistance"].ToString()));
+                    cal += Convert.ToInt32(lap["calory"]);
+                    maxSpeed = Math.Max(maxSpeed, Convert.ToDouble(lap["MaxSpeed"]));
+                    maxHR = Math.Max(maxHR, Convert.ToInt32(lap["MaxHR"]));
+                    avgHR += Convert.ToInt32(lap["AvgHR"]);
+                    avgCad += Convert.ToInt32(lap["AvgCadence"]);
+                    bestCad = Math.Max(bestCad, Convert.ToInt32(lap["BestCadence"]));
+                    avgPwr += Convert.ToInt32(lap["AvgPower"]);
+                    maxPwr = Math.Max(maxPwr, Convert.ToInt32(lap["MaxPower"]));
+                    minAlt = Math.Min(minAlt, (int)Convert.ToDouble(lap["MinAltitude"]));
+                    maxAlt = Math.Max(maxAlt, (int)Convert.ToDouble(lap["MaxAltitude"]));
+                    if (temps && lap["AvgTemp"].ToString() != "")
+                    {
+                        avgTemp += (int)(Convert.ToDouble(lap["AvgTemp"]) * 10);
+                        minTemp = Math.Min(minTemp, (int)(Convert.ToDouble(lap["MinTemp"]) * 10));
+                        maxTemp = Math.Max(maxTemp, (int)(Convert.ToDouble(lap["MaxTemp"]) * 10));
+                    }
+                }
+                if (laps > 0)
+                {
+                    avgHR /= laps; avgCad /= laps; avgPwr /= laps; avgTemp /= laps;
+                }
+                if (minTemp > maxTemp)
+                    minTemp = maxTemp = 0;
+                for (int m = 1; m < dtTrackFile.Rows.Count; m++)
+                {
+                    double rise = Convert.ToDouble(dtTrackFile.Rows[m]["Altitude"]) - Convert.ToDouble(dtTrackFile.Rows[m - 1]["Altitude"]);
+                    if (rise > 0)
+                        ascent += (int)rise;
+                    else
+                        descent -= (int)rise;
+                }
+                unsafe
+                {
+                    fixed (byte* bPtr = Track)
+                    {
+                        if (summary == typeof(DB_TRAIN2_Pack1))
+                        {
+                            DB_TRAIN2_Pack1* trainL = (DB_TRAIN2_Pack1*)(bPtr + 4);
+                            trainL->bYear = (byte)(dtTrackName.Year - 2000);
+                            trainL->bMonth = (byte)dtTrackName.Month;
+                            trainL->bDay = (byte)dtTrackName.Day;
+                            trainL->bHour = (byte)dtTrackName.Hour;
+                            trainL->bMinute = (byte)dtTrackName.Minute;
+                            trainL->bSecond = (byte)dtTrackName.Second;
+                            trainL->wTotalPoint = (uint)IPAddress.NetworkToHostOrder(dtTrackFile.Rows.Count);
+                            trainL->lTotalTime = IPAddress.NetworkToHostOrder(time);
+                            trainL->lTotalDistance = IPAddress.NetworkToHostOrder(dist);
+                            trainL->wLapCnts = (ushort)IPAddress.NetworkToHostOrder((short)laps);
+                            trainL->wCalory = (ushort)IPAddress.NetworkToHostOrder((short)cal);
+                            trainL->wMaxSpeed = (uint)IPAddress.NetworkToHostOrder((int)(maxSpeed * 100));
+                            trainL->cMaxHeart = (byte)maxHR;
+                            trainL->cAvgHeart = (byte)avgHR;
+                            trainL->wAscent = (ushort)IPAddress.NetworkToHostOrder((short)ascent);
+                            trainL->wDescent = (ushort)IPAddress.NetworkToHostOrder((short)descent);
+                            trainL->sMinAlti = IPAddress.NetworkToHostOrder((short)minAlt);
+                            trainL->sMaxAlti = IPAddress.NetworkToHostOrder((short)maxAlt);
+                            trainL->wAvgCadns = (ushort)IPAddress.NetworkToHostOrder((short)avgCad);
+                            trainL->wBestCadns = (ushort)IPAddress.NetworkToHostOrder((short)bestCad);
+                            trainL->wAvgPower = (ushort)IPAddress.NetworkToHostOrder((short)avgPwr);
+                            trainL->wMaxPower = (ushort)IPAddress.NetworkToHostOrder((short)maxPwr);
+                            trainHeaderMore = *(DB_TRAIN_HEDAER_Pack1*)(bPtr + 4);
+                        }
+                        else if (summary == typeof(DB_TRAIN2))
+                        {
+                            DB_TRAIN2* trainL = (DB_TRAIN2*)(bPtr + 4);
+                            trainL->bYear = (byte)(dtTrackName.Year - 2000);
+                            trainL->bMonth = (byte)dtTrackName.Month;
+                            trainL->bDay = (byte)dtTrackName.Day;
+                            trainL->bHour = (byte)dtTrackName.Hour;
+                            trainL->bMinute = (byte)dtTrackName.Minute;
+                            trainL->bSecond = (byte)dtTrackName.Second;
+                            trainL->wTotalPoint = (ushort)dtTrackFile.Rows.Count;
+                            trainL->lTotalTime = time;
+                            trainL->lTotalDistance = dist;
+                            trainL->wLapCnts = (ushort)laps;
+                            trainL->wCalory = (ushort)cal;
+                            trainL->wMaxSpeed = (uint)(maxSpeed * 100);
+                            trainL->cMaxHeart = (byte)maxHR;
+                            trainL->cAvgHeart = (byte)avgHR;
+                            trainL->wAscent = (ushort)ascent;
+                            trainL->wDescent = (ushort)descent;
+                            trainL->sMinAlti = (short)minAlt;
+                            trainL->sMaxAlti = (short)maxAlt;
+                            trainL->wAvgCadns = (ushort)avgCad;
+                            trainL->wBestCadns = (ushort)bestCad;
+                            trainL->wAvgPower = (ushort)avgPwr;
+                            trainL->wMaxPower = (ushort)maxPwr;
+                            trainL->dAvgTemp = (short)avgTemp;
+                            trainL->dMinTemp = (short)minTemp;
+                            trainL->dMaxTemp = (short)maxTemp;
+                            trainHeader = *(DB_TRAIN_HEDAER*)(bPtr + 4);
+                        }
+                        else
+                        {
+                            DB_TRAIN* trainL = (DB_TRAIN*)(bPtr + 4);
+                            trainL->bYear = (byte)(dtTrackName.Year - 2000);
+                            trainL->bMonth = (byte)dtTrackName.Month;
+                            trainL->bDay = (byte)dtTrackName.Day;
+                            trainL->bHour = (byte)dtTrackName.Hour;
+                            trainL->bMinute = (byte)dtTrackName.Minute;
+                            trainL->bSecond = (byte)dtTrackName.Second;
+                            trainL->wTotalPoint = (ushort)dtTrackFile.Rows.Count;
+                            trainL->lTotalTime = time;
+                            trainL->lTotalDistance = dist;
+                            trainL->wLapCnts = (ushort)laps;
+                            trainL->wCalory = (ushort)cal;
+                            trainL->wMaxSpeed = (ushort)(maxSpeed * 100);
+                            trainL->cMaxHeart = (byte)maxHR;
+                            trainL->cAvgHeart = (byte)avgHR;
+                            trainL->wAscent = (ushort)ascent;
+                            trainL->wDescent = (ushort)descent;
+                            trainL->sMinAlti = (short)minAlt;
+                            trainL->sMaxAlti = (short)maxAlt;
+                            trainL->wAvgCadns = (ushort)avgCad;
+                            trainL->wBestCadns = (ushort)bestCad;
+                            trainL->wAvgPower = (ushort)avgPwr;
+                            trainL->wMaxPower = (ushort)maxPwr;
+                            trainHeader = *(DB_TRAIN_HEDAER*)(bPtr + 4);
+                        }
+                    }
+                }
+                Track[Track.Length - 1] = (byte)clsCheckSum.getCheckSum(Track);
+                dataBytes = Track;
+            }
+            catch (Exception ex)
+            {
                 StreamWriter stres = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "errFile.log", true);
                 stres.WriteLine(DateTime.Now);
                 stres.WriteLine(ex.ToString());

@@ -15,6 +15,31 @@ namespace GH615_PC_Utility
 		{
 			this.InitializeComponent();
 			this.SetUICulture();
+			base.Load += new EventHandler(this.frmsysinfo_Load);
+		}
+		/// <summary>
+		/// Fills the labels from the watch, in the formats loadData reads back.
+		/// </summary>
+		private void frmsysinfo_Load(object sender, EventArgs e)
+		{
+			clsBackend clsBackend = new clsBackend();
+			if (!clsBackend.GetCofiguration())
+			{
+				MessageBoxEx.Show(clsDB.rm.GetString("msgclsBackend"), clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				base.Close();
+				return;
+			}
+			clsSysConfigGH config = clsBackend.objSysConfigGH;
+			this.lblUName.Text = config.userName;
+			this.lblDOB.Text = new DateTime(System.Convert.ToInt32(config.dobYear), System.Convert.ToInt32(config.dobMonth), System.Convert.ToInt32(config.dobDay)).ToString("dd-MMM-yyyy");
+			this.lblGenAge.Text = config.gender + "/ " + config.age.ToString();
+			this.lblWeight.Text = config.weightlb + " lb/ " + config.weightKg + " kg";
+			this.lblHight.Text = config.hightInch + " Inch /" + config.hightCm + " cm";
+			this.lblVer.Text = config.firmware;
+			this.lblDeviceName.Text = config.deviceName;
+			this.lblCTrack.Text = config.countActivity.ToString();
+			this.lblCWay.Text = config.countWay.ToString();
+			this.lblCRoute.Text = config.countRoute.ToString();
 		}
 		public void SetUICulture()
 		{

@@ -1,0 +1,83 @@
+// Stand-in for the plain controls of the DevComponents.DotNetBar toolkit: Office2007Form,
+// PanelEx, PanelDockContainer, LabelX, ButtonX, TextBoxX and DataGridViewX. Each is the matching
+// Windows Forms control plus the styling properties the designer code sets; the styling is kept
+// but not drawn.
+using System.Drawing;
+using System.Windows.Forms;
+using DevComponents.DotNetBar.Rendering;
+
+namespace DevComponents.DotNetBar
+{
+    public class Office2007Form : Form
+    {
+        public eOffice2007ColorScheme Office2007ColorTable { get; set; }
+    }
+
+    public class PanelEx : Panel
+    {
+        private readonly ItemStyle m_objStyle = new ItemStyle();
+        private readonly ItemStyle m_objStyleMouseDown = new ItemStyle();
+        private readonly ItemStyle m_objStyleMouseOver = new ItemStyle();
+
+        public Color CanvasColor { get; set; }
+        public eDotNetBarStyle ColorSchemeStyle { get; set; }
+        public ItemStyle Style { get { return m_objStyle; } }
+        public ItemStyle StyleMouseDown { get { return m_objStyleMouseDown; } }
+        public ItemStyle StyleMouseOver { get { return m_objStyleMouseOver; } }
+    }
+
+    public class PanelDockContainer : PanelEx
+    {
+    }
+
+    /// <summary>
+    /// A Label whose text is vertically centred unless TextLineAlignment says otherwise.
+    /// </summary>
+    public class LabelX : Label
+    {
+        private readonly ElementStyle m_objBackgroundStyle = new ElementStyle();
+        private StringAlignment m_eTextLineAlignment = StringAlignment.Center;
+
+        public LabelX()
+        {
+            this.TextAlign = ContentAlignment.MiddleLeft;
+        }
+
+        public ElementStyle BackgroundStyle { get { return m_objBackgroundStyle; } }
+
+        public bool WordWrap { get; set; }
+
+        public StringAlignment TextLineAlignment
+        {
+            get { return m_eTextLineAlignment; }
+            set
+            {
+                m_eTextLineAlignment = value;
+                if (value == StringAlignment.Near)
+                    this.TextAlign = ContentAlignment.TopLeft;
+                else if (value == StringAlignment.Far)
+                    this.TextAlign = ContentAlignment.BottomLeft;
+                else
+                    this.TextAlign = ContentAlignment.MiddleLeft;
+            }
+        }
+    }
+
+    public class ButtonX : Button
+    {
+    }
+}
+
+namespace DevComponents.DotNetBar.Controls
+{
+    public class TextBoxX : TextBox
+    {
+        private readonly ElementStyle m_objBorder = new ElementStyle();
+
+        public ElementStyle Border { get { return m_objBorder; } }
+    }
+
+    public class DataGridViewX : DataGridView
+    {
+    }
+}
