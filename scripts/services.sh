@@ -28,7 +28,7 @@ start_db() {
 
 start_display() {
     if [ -z "${DISPLAY:-}" ]; then
-        Xvfb :99 -screen 0 1024x768x24 >"$RUN/xvfb.log" 2>&1 &
+        Xvfb :99 -screen 0 1024x768x24 -dpi 96 >"$RUN/xvfb.log" 2>&1 &
         export DISPLAY=:99
         sleep 1
     fi

@@ -137,10 +137,7 @@ def unpack(lay, data, offset=0):
 def frame(kind, payload=b''):
     """A reply frame: type, length (BE), payload, XOR of the length bytes and the payload."""
     body = bytes([len(payload) >> 8 & 0xFF, len(payload) & 0xFF]) + bytes(payload)
-    ck = 0
-    for b in body:
-        ck ^= b
-    return bytes([kind]) + body + bytes([ck])
+    return bytes([kind]) + body + bytes([xor(body)])
 
 
 def xor(data):
@@ -225,7 +222,7 @@ def generate_track(index, day, with_temp):
         pts = points[a:b + 1]
         lap = new_lap(stats(pts, ride))
         accrued += lap['total_time']
-        lap.update({'accrued_time': accrued, 'start': a, 'end': b, 'multisport': 0})
+        lap.update({'accrued_time': accrued, 'start': a, 'end': b})
         track['laps'].append(lap)
     track.update(stats(points, ride))
     track['calories'] = sum(lap['calories'] for lap in track['laps'])

@@ -56,12 +56,16 @@ namespace GH615_PC_Utility.Tests
             process = new Process();
             process.StartInfo = info;
             process.OutputDataReceived += OnOutput;
-            process.ErrorDataReceived += OnOutput;
+            process.ErrorDataReceived += OnError;
             process.Start();
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
 
-            if (!ready.WaitOne(readyTimeout) || process.HasExited)
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!ready.WaitOne(100) && !process.HasExited && clock.ElapsedMilliseconds < readyTimeout)
+            {
+            }
+            if (!ready.WaitOne(0) || process.HasExited)
             {
                 string text = Output;
                 Dispose();
@@ -162,6 +166,7 @@ namespace GH615_PC_Utility.Tests
                     process.WaitForExit();
                 }
                 process.Dispose();
+                ready.Close();
             }
             catch (Exception)
             {
@@ -199,12 +204,19 @@ namespace GH615_PC_Utility.Tests
         {
             if (e.Data == null)
                 return;
+            OnError(sender, e);
+            if (e.Data.StartsWith("ready"))
+                ready.Set();
+        }
+
+        private void OnError(object sender, DataReceivedEventArgs e)
+        {
+            if (e.Data == null)
+                return;
             lock (output)
             {
                 output.AppendLine(e.Data);
             }
-            if (e.Data.StartsWith("ready"))
-                ready.Set();
         }
 
         [DllImport("libc", SetLastError = true)]

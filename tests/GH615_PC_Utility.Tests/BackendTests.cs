@@ -1,0 +1,204 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace GH615_PC_Utility.Tests
+{
+    /// <summary>
+    /// clsBackend against the watch stand-in on a pty (and, for the failure cases, against a
+    /// small fake peer that answers wrongly or not at all).
+    /// </summary>
+    public class BackendTests : IDisposable
+    {
+        private readonly string savedPoName;
+        private readonly int savedBaud;
+        private readonly string portFile = AppDomain.CurrentDomain.BaseDirectory + "Port.ini";
+        private readonly string savedPortFile;
+
+        public BackendTests()
+        {
+            savedPoName = clsBackend.poName;
+            savedBaud = clsBackend.baudRate;
+            savedPortFile = File.Exists(portFile) ? File.ReadAllText(portFile) : null;
+            clsDB.divLgnName625 = false;
+        }
+
+        public void Dispose()
+        {
+            clsBackend.poName = savedPoName;
+            clsBackend.baudRate = savedBaud;
+            if (savedPortFile == null)
+                File.Delete(portFile);
+            else
+                File.WriteAllText(portFile, savedPortFile);
+        }
+
+        [Fact]
+        public void Backend_TrackListReplyIsLeftInDataBytes()
+        {
+            using (WatchStandIn watch = new WatchStandIn("505"))
+            {
+                clsBackend.poName = watch.PortName;
+                clsTrackFile.dataBytes = null;
+
+                Assert.True(new clsTrackFile().GetTrackHeader());
+
+                byte[] reply = clsTrackFile.dataBytes;
+                int length = reply[1] << 8 | reply[2];
+                Assert.Equal(0x78, reply[0]);
+                Assert.Equal(length + 4, reply.Length);
+                Assert.Equal(clsCheckSum.getCheckSum(reply), reply[reply.Length - 1]);
+                Assert.NotEqual(0, length);
+                Assert.Equal(0, length % 24);
+                Assert.Equal(length / 24, clsTrackFile.dtTrackHead.Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void Backend_TestPortFindsWatchAndSavesPort()
+        {
+            using (WatchStandIn watch = new WatchStandIn("505"))
+            {
+                clsBackend.poName = "";
+
+                Assert.True(new clsBackend().testPort(watch.PortName, 115200));
+
+                Assert.Equal("COM7", clsBackend.poName);
+                Assert.Contains("PortName=COM7", File.ReadAllText(portFile));
+                Assert.Contains("BaudRate=115200", File.ReadAllText(portFile));
+            }
+        }
+
+        [Fact]
+        public void Backend_TestPortRejectsSilentPort()
+        {
+            using (FakePeer peer = new FakePeer("silent"))
+            {
+                new clsBackend().writePortFile("COM1", 115200);
+
+                Assert.False(new clsBackend().testPort(peer.PortName, 115200));
+
+                Assert.Equal("COM1", clsBackend.poName);
+                Assert.Contains("PortName=COM1", File.ReadAllText(portFile));
+            }
+        }
+
+        [Fact]
+        public void Backend_ReplyWithBadChecksumIsRejected()
+        {
+            using (FakePeer peer = new FakePeer("badck"))
+            {
+                clsBackend.poName = peer.PortName;
+                byte[] before = new byte[] { 1, 2, 3 };
+                clsTrackFile.dataBytes = before;
+
+                Assert.False(new clsBackend().ComSend(new byte[] { 0x02, 0x00, 0x01, 0x78, 0x79 }, 24));
+
+                Assert.Same(before, clsTrackFile.dataBytes);
+            }
+        }
+
+        [Fact]
+        public void Backend_ConfigurationRoundTrip()
+        {
+            using (WatchStandIn watch = new WatchStandIn("505"))
+            {
+                clsBackend.poName = watch.PortName;
+                GH505.clsBackend reader = new GH505.clsBackend();
+                Assert.True(reader.GetCofiguration());
+                Assert.NotEqual("", reader.objSysConfigGH.deviceName);
+
+                // Filled like frmsysinfo's Save button does, on a fresh instance.
+                clsBackend writer = new clsBackend();
+                writer.objSysConfigGH.userName = "Tester";
+                writer.objSysConfigGH.dobDay = "9";
+                writer.objSysConfigGH.dobMonth = "3";
+                writer.objSysConfigGH.dobYear = "1985";
+                writer.objSysConfigGH.gender = "Female";
+                writer.objSysConfigGH.age = 40;
+                writer.objSysConfigGH.weightlb = "150";
+                writer.objSysConfigGH.weightKg = "68";
+                writer.objSysConfigGH.hightInch = "67";
+                writer.objSysConfigGH.hightCm = "170";
+                Assert.True(writer.SetCofiguration());
+
+                reader = new GH505.clsBackend();
+                Assert.True(reader.GetCofiguration());
+                clsSysConfigGH c = reader.objSysConfigGH;
+                Assert.Equal("Tester", c.userName);
+                Assert.Equal("9", c.dobDay);
+                Assert.Equal("3", c.dobMonth);
+                Assert.Equal("1985", c.dobYear);
+                Assert.Equal("Female", c.gender);
+                Assert.Equal(40, c.age);
+                Assert.Equal("150", c.weightlb);
+                Assert.Equal("68", c.weightKg);
+                Assert.Equal("67", c.hightInch);
+                Assert.Equal("170", c.hightCm);
+                Assert.Contains("Tester", watch.State);
+            }
+        }
+
+        /// <summary>
+        /// A pty peer that is not a working watch: "badck" answers every frame with
+        /// 78 00 01 05 00 (the checksum should be 04), "silent" reads and never answers.
+        /// </summary>
+        private sealed class FakePeer : IDisposable
+        {
+            private const string script =
+                "import os, pty, sys, tty\n" +
+                "m, s = pty.openpty()\n" +
+                "tty.setraw(s)\n" +
+                "os.symlink(os.ttyname(s), sys.argv[1])\n" +
+                "while True:\n" +
+                "    data = os.read(m, 4096)\n" +
+                "    if sys.argv[2] == 'badck':\n" +
+                "        os.write(m, bytes([0x78, 0x00, 0x01, 0x05, 0x00]))\n";
+
+            private readonly Process process;
+            private readonly string folder;
+
+            public FakePeer(string mode)
+            {
+                folder = Path.Combine(Path.GetTempPath(), "peer-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(folder);
+                PortName = Path.Combine(folder, "COM8");
+                File.WriteAllText(Path.Combine(folder, "peer.py"), script);
+
+                ProcessStartInfo info = new ProcessStartInfo("python3", "peer.py \"" + PortName + "\" " + mode);
+                info.WorkingDirectory = folder;
+                info.UseShellExecute = false;
+                info.EnvironmentVariables.Remove("LD_PRELOAD");
+                process = Process.Start(info);
+                for (int i = 0; i < 100 && !File.Exists(PortName); i++)
+                    Thread.Sleep(50);
+                Assert.True(File.Exists(PortName), "fake peer did not start");
+            }
+
+            public string PortName { get; private set; }
+
+            public void Dispose()
+            {
+                try
+                {
+                    if (!process.HasExited)
+                        process.Kill();
+                    process.WaitForExit();
+                    process.Dispose();
+                }
+                catch (Exception)
+                {
+                }
+                try
+                {
+                    Directory.Delete(folder, true);
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+    }
+}
