@@ -10,7 +10,28 @@ namespace DevComponents.DotNetBar
 {
     public class Office2007Form : Form
     {
+        private static bool exitClosing;
+
         public eOffice2007ColorScheme Office2007ColorTable { get; set; }
+
+        /// <summary>
+        /// A FormClosing handler that calls Application.Exit (as LoginForm's does) is raised again
+        /// by that call under Mono, without end; .NET ignores the nested call, and so does this.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (exitClosing)
+                return;
+            exitClosing = e.CloseReason == CloseReason.ApplicationExitCall;
+            try
+            {
+                base.OnFormClosing(e);
+            }
+            finally
+            {
+                exitClosing = false;
+            }
+        }
     }
 
     public class PanelEx : Panel

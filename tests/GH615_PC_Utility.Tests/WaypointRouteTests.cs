@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using DevComponents.DotNetBar;
+using Xunit;
+
+namespace GH615_PC_Utility.Tests
+{
+    /// <summary>
+    /// Waypoints and routes typed into the main window's tables and sent with frmProccess
+    /// ("wayUpload", "routeUpload") to the watch stand-in, and the packets per model as a peer on
+    /// the port receives them.
+    /// </summary>
+    public class WaypointRouteTests : IDisposable
+    {
+        private readonly string savedPoName = clsBackend.poName;
+        private readonly string savedRouteName = MDIParent1.routeName;
+        private readonly bool savedGerman = clsTrackFile.sysGerman;
+        private readonly CultureInfo savedCulture = Thread.CurrentThread.CurrentCulture;
+
+        public void Dispose()
+        {
+            clsBackend.poName = savedPoName;
+            MDIParent1.routeName = savedRouteName;
+            clsTrackFile.sysGerman = savedGerman;
+            Thread.CurrentThread.CurrentCulture = savedCulture;
+            clsTrackFile.strMode = "";
+            clsSendData.dtWayPoints = null;
+            clsTrackFile.dtRoute = null;
+            MessageBoxEx.TestAnswer = null;
+        }
+
+        /// <summary>
+        /// The watch's state file with the white space taken out.
+        /// </summary>
+        private static string Compact(WatchStandIn watch)
+        {
+            return Regex.Replace(watch.State, @"\s+", "");
+        }
+
+        /// <summary>
+        /// Shows frmProccess in the given mode, as the main window's Send items do.
+        /// </summary>
+        private static DialogResult Send(string mode)
+        {
+            string message = null;
+            MessageBoxEx.TestAnswer = delegate(string text, string caption, MessageBoxButtons buttons) { message = text; return DialogResult.OK; };
+            clsTrackFile.strMode = mode;
+            DialogResult result = new frmProccess().ShowDialog();
+            Assert.Null(message);
+            return result;
+        }
+
+        [Theory]
+        [InlineData("505")]
+        [InlineData("625XT")]
+        [InlineData("625")]
+        public void WayUpload_WatchKeepsThreeWaypoints(string model)
+        {
+            Model.LogIn(model, "WayTester");
+            using (WatchStandIn watch = new WatchStandIn(model))
+            {
+                clsBackend.poName = watch.PortName;
+                clsSendData.wayPointsTable();
+                clsSendData.dtWayPoints.Rows.Add(1, "Hut", 4, 2950, clsTrackFile.getLatLon("46.55012", 0), clsTrackFile.getLatLon("7.98134", 0), "");
+                clsSendData.dtWayPoints.Rows.Add(2, "Lighthouse", 1, 12, clsTrackFile.getLatLon("24.150000", 0), clsTrackFile.getLatLon("120.650000", 0), "");
+                clsSendData.dtWayPoints.Rows.Add(3, "Parking place by the old mill", 0, 300, clsTrackFile.getLatLon("0.5", 0), clsTrackFile.getLatLon("179.999999", 0), "");
+
+                Assert.Equal(DialogResult.OK, Send("wayUpload"));
+
+                string state = Compact(watch);
+                Assert.Contains("{\"name\":\"Hut\",\"icon\":4,\"alt\":2950,\"lat\":46550120,\"lon\":7981340}", state);
+                Assert.Contains("{\"name\":\"Lighth\",\"icon\":1,\"alt\":12,\"lat\":24150000,\"lon\":120650000}", state);
+                Assert.Contains("{\"name\":\"Parkin\",\"icon\":0,\"alt\":300,\"lat\":500000,\"lon\":179999999}", state);
+                Assert.Equal(3, new clsTrackFile().checkDataCount(1));
+            }
+        }
+
+        [Theory]
+        [InlineData("505")]
+        [InlineData("625XT")]
+        [InlineData("625")]
+        public void RouteUpload_WatchKeepsNamedRoute(string model)
+        {
+            Model.LogIn(model, "WayTester");
+            using (WatchStandIn watch = new WatchStandIn(model))
+            {
+                clsBackend.poName = watch.PortName;
+                clsTrackFile.routeTable();
+                clsTrackFile.dtRoute.Rows.Add(1, 24150000, 120650000, "Coast");
+                clsTrackFile.dtRoute.Rows.Add(2, 24160500, 120660250, "Coast");
+                clsTrackFile.dtRoute.Rows.Add(3, -33856784, -151215297, "Coast");
+
+                Assert.Equal(DialogResult.OK, Send("routeUpload"));
+
+                if (model == "625")
+                {
+                    // The GH-625 takes no routes: nothing is sent.
+                    Assert.Contains("\"routes\":[]", Compact(watch));
+                    return;
+                }
+                Assert.Contains("{\"name\":\"Coast\",\"points\":[{\"lat\":24150000,\"lon\":120650000},{\"lat\":24160500,\"lon\":120660250},{\"lat\":-33856784,\"lon\":-151215297}]}", Compact(watch));
+                Assert.Equal(1, new clsTrackFile().checkDataCount(3));
+            }
+        }
+
+        /// <summary>
+        /// One waypoint ("Lighthouse", icon 2, 300 m, 24.15 N 120.65 E) and a route of 255 points,
+        /// the most the one-byte count holds, as they reach the port.
+        /// </summary>
+        [Theory]
+        [InlineData("505", true)]
+        [InlineData("580P", true)]
+        [InlineData("580B", true)]
+        [InlineData("1000", true)]
+        [InlineData("625XT", false)]
+        [InlineData("625", false)]
+        public void Packets_LayoutPerModel(string model, bool littleEndian)
+        {
+            Model.LogIn(model, "WayTester");
+            using (RawPeer peer = new RawPeer())
+            {
+                clsBackend.poName = peer.PortName;
+                clsSendData.wayPointsTable();
+                clsSendData.dtWayPoints.Rows.Add(1, "Lighthouse", 2, 300, 24150000, 120650000, "");
+                clsTrackFile.routeTable();
+                for (int i = 0; i < 255; i++)
+                    clsTrackFile.dtRoute.Rows.Add(i + 1, 24150000 + i, -120650000 - i, "Coast");
+
+                Assert.True(new clsSendData().wayPointsUpload(0));
+                Assert.True(new clsTrackFile().RouteUpload(255, "Coast"));
+
+                List<byte[]> frames = peer.Frames;
+                byte[] way = frames[0];
+                int name = littleEndian ? 8 : 6;
+                Assert.Equal(littleEndian ? 29 : 25, way.Length);
+                Assert.Equal(way.Length - 4, way[1] << 8 | way[2]);
+                Assert.Equal("Lighth", System.Text.Encoding.ASCII.GetString(way, name, 6));
+                Assert.Equal(0, way[name + 6]);
+                Assert.Equal(2, way[name + 7]);
+                Assert.Equal(300, littleEndian ? way[17] << 8 | way[16] : way[14] << 8 | way[15]);
+                Assert.Equal(24150000, Int32At(way, littleEndian ? 20 : 16, littleEndian));
+                Assert.Equal(120650000, Int32At(way, littleEndian ? 24 : 20, littleEndian));
+
+                if (model == "625")
+                {
+                    Assert.Equal(1, frames.Count);
+                    return;
+                }
+                byte[] route = frames[1];
+                int first = littleEndian ? 24 : 20;
+                Assert.Equal(first + 255 * 8 + 1, route.Length);
+                Assert.Equal(route.Length - 4, route[1] << 8 | route[2]);
+                Assert.Equal(0x93, route[3]);
+                Assert.Equal("Coast", System.Text.Encoding.ASCII.GetString(route, 4, 5));
+                Assert.Equal(255, route[first - 4]);
+                Assert.Equal(24150000 + 254, Int32At(route, first + 254 * 8, littleEndian));
+                Assert.Equal(-120650000 - 254, Int32At(route, first + 254 * 8 + 4, littleEndian));
+            }
+        }
+
+        private static int Int32At(byte[] b, int at, bool littleEndian)
+        {
+            if (littleEndian)
+                return b[at] | b[at + 1] << 8 | b[at + 2] << 16 | b[at + 3] << 24;
+            return b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3];
+        }
+
+        /// <summary>
+        /// The grid's coordinate key filter and the conversion of typed degrees to millionths.
+        /// </summary>
+        [Fact]
+        public void CoordinateKeyFilterAndConversion()
+        {
+            foreach (char key in "0123456789.\b")
+                Assert.False(clsSendData.validDecimal(key), "refused " + key);
+            foreach (char key in "aZe-, +")
+                Assert.True(clsSendData.validDecimal(key), "accepted " + key);
+            Assert.True(clsSendData.validNum('.'));
+
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            clsTrackFile.sysGerman = false;
+            Assert.Equal(24150000, clsTrackFile.getLatLon("24.15", 0));
+            Assert.Equal(24150000, clsTrackFile.getLatLon("24,15", 0));
+            Assert.Equal(179999999, clsTrackFile.getLatLon("179.9999991", 0));
+            Assert.Equal(-33856784, clsTrackFile.getLatLon("-33.856784", 1));
+
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            clsTrackFile.sysGerman = true;
+            Assert.Equal(24150000, clsTrackFile.getLatLon("24.15", 0));
+        }
+
+        /// <summary>
+        /// A pty peer that writes every frame it receives to a file, one hex line each, and
+        /// answers it with an empty frame of the same command.
+        /// </summary>
+        private sealed class RawPeer : IDisposable
+        {
+            private const string script =
+                "import os, pty, sys, tty\n" +
+                "m, s = pty.openpty()\n" +
+                "tty.setraw(s)\n" +
+                "os.symlink(os.ttyname(s), sys.argv[1])\n" +
+                "buf = b''\n" +
+                "while True:\n" +
+                "    buf += os.read(m, 4096)\n" +
+                "    while len(buf) > 3 and len(buf) >= (buf[1] << 8 | buf[2]) + 4:\n" +
+                "        n = (buf[1] << 8 | buf[2]) + 4\n" +
+                "        with open(sys.argv[2], 'a') as f:\n" +
+                "            f.write(buf[:n].hex() + '\\n')\n" +
+                "        os.write(m, bytes([buf[3], 0, 0, 0]))\n" +
+                "        buf = buf[n:]\n";
+
+            private readonly Process process;
+            private readonly string folder;
+            private readonly string log;
+
+            public RawPeer()
+            {
+                folder = Path.Combine(Path.GetTempPath(), "peer-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(folder);
+                PortName = Path.Combine(folder, "COM9");
+                log = Path.Combine(folder, "frames.txt");
+                File.WriteAllText(Path.Combine(folder, "peer.py"), script);
+
+                ProcessStartInfo info = new ProcessStartInfo("python3", "peer.py \"" + PortName + "\" \"" + log + "\"");
+                info.WorkingDirectory = folder;
+                info.UseShellExecute = false;
+                info.EnvironmentVariables.Remove("LD_PRELOAD");
+                process = Process.Start(info);
+                for (int i = 0; i < 100 && !File.Exists(PortName); i++)
+                    Thread.Sleep(50);
+                Assert.True(File.Exists(PortName), "peer did not start");
+            }
+
+            public string PortName { get; private set; }
+
+            public List<byte[]> Frames
+            {
+                get
+                {
+                    List<byte[]> frames = new List<byte[]>();
+                    foreach (string line in File.ReadAllLines(log))
+                    {
+                        byte[] frame = new byte[line.Length / 2];
+                        for (int i = 0; i < frame.Length; i++)
+                            frame[i] = Convert.ToByte(line.Substring(2 * i, 2), 16);
+                        frames.Add(frame);
+                    }
+                    return frames;
+                }
+            }
+
+            public void Dispose()
+            {
+                try
+                {
+                    if (!process.HasExited)
+                        process.Kill();
+                    process.WaitForExit();
+                    process.Dispose();
+                }
+                catch (Exception)
+                {
+                }
+                try
+                {
+                    Directory.Delete(folder, true);
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+    }
+}
