@@ -456,7 +456,7 @@ namespace GH615_PC_Utility
                     {
                         DevComponents.DotNetBar.MessageBoxEx.Show("Unable to locate the record from database !!", clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         e.Node.Remove();
-                        this.selectedboxes.Remove(e.Node);
+                        this.selectedboxes.Remove(e.Node.Text);
 
                         return;
                     }

@@ -143,6 +143,9 @@ namespace GH615_PC_Utility
             foreach (ToolStripMenuItem unit in ((ToolStripMenuItem)item.OwnerItem).DropDownItems)
                 unit.Checked = unit == item;
             apUnit = item.Text;
+            // CurveCompare takes the unit when it opens, so an open one is closed.
+            if (compare != null && !compare.IsDisposed)
+                compare.closeForm();
         }
 
         #region Port

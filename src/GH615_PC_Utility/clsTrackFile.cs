@@ -1810,7 +1810,7 @@ namespace GH615_PC_Utility
                             trainL->lTotalDistance = IPAddress.NetworkToHostOrder(dist);
                             trainL->wLapCnts = (ushort)IPAddress.NetworkToHostOrder((short)laps);
                             trainL->wCalory = (ushort)IPAddress.NetworkToHostOrder((short)cal);
-                            trainL->wMaxSpeed = (uint)IPAddress.NetworkToHostOrder((int)(maxSpeed * 100));
+                            trainL->wMaxSpeed = (uint)IPAddress.NetworkToHostOrder(Convert.ToInt32(maxSpeed * 100));
                             trainL->cMaxHeart = (byte)maxHR;
                             trainL->cAvgHeart = (byte)avgHR;
                             trainL->wAscent = (ushort)IPAddress.NetworkToHostOrder((short)ascent);
@@ -1837,7 +1837,7 @@ namespace GH615_PC_Utility
                             trainL->lTotalDistance = dist;
                             trainL->wLapCnts = (ushort)laps;
                             trainL->wCalory = (ushort)cal;
-                            trainL->wMaxSpeed = (uint)(maxSpeed * 100);
+                            trainL->wMaxSpeed = Convert.ToUInt32(maxSpeed * 100);
                             trainL->cMaxHeart = (byte)maxHR;
                             trainL->cAvgHeart = (byte)avgHR;
                             trainL->wAscent = (ushort)ascent;
@@ -1867,7 +1867,7 @@ namespace GH615_PC_Utility
                             trainL->lTotalDistance = dist;
                             trainL->wLapCnts = (ushort)laps;
                             trainL->wCalory = (ushort)cal;
-                            trainL->wMaxSpeed = (ushort)(maxSpeed * 100);
+                            trainL->wMaxSpeed = Convert.ToUInt16(maxSpeed * 100);
                             trainL->cMaxHeart = (byte)maxHR;
                             trainL->cAvgHeart = (byte)avgHR;
                             trainL->wAscent = (ushort)ascent;

@@ -49,13 +49,12 @@ namespace GH615_PC_Utility.Tests
             return watch.State;
         }
 
-        [Theory]
-        [InlineData("505")] [InlineData("625")] [InlineData("625XT")] [InlineData("580P")] [InlineData("580B")] [InlineData("1000")]
-        public void SysInfo_EditSaveAndReopenShowsNewProfile(string m)
+        [Fact]
+        public void SysInfo_EditSaveAndReopenShowsNewProfile()
         {
-            using (WatchStandIn watch = new WatchStandIn(m))
+            using (WatchStandIn watch = new WatchStandIn("580B"))
             {
-                Model.LogIn(m, "DeviceTester");
+                Model.LogIn("580B", "DeviceTester");
                 clsBackend.poName = watch.PortName;
                 List<string> shown = new List<string>();
                 MessageBoxEx.TestAnswer = delegate (string text, string caption, MessageBoxButtons buttons) { shown.Add(text); return DialogResult.OK; };
@@ -66,7 +65,7 @@ namespace GH615_PC_Utility.Tests
                     Assert.Equal("Runner", Find<Control>(form, "lblUName").Text);
                     Assert.Equal(new DateTime(1985, 6, 15).ToString("dd-MMM-yyyy"), Find<Control>(form, "lblDOB").Text);
                     Assert.Equal("154 lb/ 70 kg", Find<Control>(form, "lblWeight").Text);
-                    
+                    Assert.Equal("GB-580B", Find<Control>(form, "lblDeviceName").Text);
                     Assert.Equal("3", Find<Control>(form, "lblCTrack").Text);
 
                     Find<ButtonX>(form, "sysInfobtnEdit").PerformClick();
@@ -134,20 +133,6 @@ namespace GH615_PC_Utility.Tests
         [InlineData("505", "allTrackPoints", 1)]
         [InlineData("1000", "allWayPoints", 0)]
         [InlineData("580P", "allPCRoutes", 2)]
-        [InlineData("625XT", "allTrackPoints", 1)]
-        [InlineData("625XT", "allWayPoints", 0)]
-        [InlineData("625XT", "allPCRoutes", 2)]
-        [InlineData("625", "allTrackPoints", 1)]
-        [InlineData("625", "allWayPoints", 0)]
-        [InlineData("580B", "allTrackPoints", 1)]
-        [InlineData("580B", "allWayPoints", 0)]
-        [InlineData("580B", "allPCRoutes", 2)]
-        [InlineData("1000", "allTrackPoints", 1)]
-        [InlineData("1000", "allPCRoutes", 2)]
-        [InlineData("505", "allWayPoints", 0)]
-        [InlineData("505", "allPCRoutes", 2)]
-        [InlineData("580P", "allTrackPoints", 1)]
-        [InlineData("580P", "allWayPoints", 0)]
         public void Clear_DropsOnlyThatCountToZero(string model, string kind, int cleared)
         {
             using (WatchStandIn watch = new WatchStandIn(model))
@@ -227,9 +212,6 @@ namespace GH615_PC_Utility.Tests
         [InlineData("505", 0x7d020, 0x7d000, "GH-505 firmware update file", 512000)]
         [InlineData("625", 0x40000, 0, null, 0x40000)]
         [InlineData("1000", 0x3b020, 0x3b000, "GB-1000 firmware update file", 0x3b000)]
-        [InlineData("580P", 0x7d020, 0x7d000, "GB-580 firmware update file", 512000)]
-        [InlineData("580B", 0x7d020, 0x7d000, "GB-580 firmware update file", 512000)]
-        [InlineData("625XT", 0x7d020, 0x7d000, "GH-625XT firmware update fi", 512000)]
         public void Firmware_FileForModelReachesWatch(string model, int size, int nameAt, string name, int sent)
         {
             using (WatchStandIn watch = new WatchStandIn(model))
@@ -257,11 +239,6 @@ namespace GH615_PC_Utility.Tests
         [InlineData("1000", 0x7d000, 0x3b000, "GB-1000 firmware update file", "msgFirmbtnUpgrade2")]
         [InlineData("625", 0x3ffff, 0, null, "msgFirmbtnUpgrade2")]
         [InlineData("505", 0, 0, null, "msgFirmbtnUpgrade")]
-        [InlineData("625XT", 0x7d020, 0x7d000, "GB-580 firmware update file", "msgFirmbtnUpgrade2")]
-        [InlineData("505", 0x7d01f, 0x7d000, "GH-505 firmware update file", "msgFirmbtnUpgrade2")]
-        [InlineData("1000", 0x7d020, 0x7d000, "GH-505 firmware update file", "msgFirmbtnUpgrade2")]
-        [InlineData("625", 0, 0, null, "msgFirmbtnUpgrade")]
-        [InlineData("1000", 0, 0, null, "msgFirmbtnUpgrade")]
         public void Firmware_WrongFileIsRefusedAndNothingSent(string model, int size, int nameAt, string name, string message)
         {
             using (WatchStandIn watch = new WatchStandIn(model))

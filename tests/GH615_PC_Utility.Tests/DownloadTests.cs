@@ -43,7 +43,6 @@ namespace GH615_PC_Utility.Tests
             MessageBoxEx.TestAnswer = null;
             foreach (KeyValuePair<FieldInfo, object> field in savedDB)
                 field.Key.SetValue(null, field.Value);
-            if (Directory.Exists(userFolder)) System.Diagnostics.Process.Start("cp", "-r " + userFolder + " /tmp/dl-" + Guid.NewGuid().ToString("N")).WaitForExit(); //DEBUG
             DeleteUserFolder();
         }
 
