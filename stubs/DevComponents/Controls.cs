@@ -15,6 +15,28 @@ namespace DevComponents.DotNetBar
         public eOffice2007ColorScheme Office2007ColorTable { get; set; }
 
         /// <summary>
+        /// Mono measures the designer's Arial 8.25 as 6x13 instead of 6x14 and shrinks every form
+        /// by font scaling (a form without control box far more); with Liberation Sans, which has
+        /// Arial's metrics, the designed sizes fit as they are, so font scaling stays off.
+        /// </summary>
+        public new AutoScaleMode AutoScaleMode
+        {
+            get { return base.AutoScaleMode; }
+            set { }
+        }
+
+        /// <summary>
+        /// Mono shrinks the client area of a form without control box when it creates the
+        /// window; the designed client size is kept.
+        /// </summary>
+        protected override void CreateHandle()
+        {
+            Size client = ClientSize;
+            base.CreateHandle();
+            ClientSize = client;
+        }
+
+        /// <summary>
         /// A FormClosing handler that calls Application.Exit (as LoginForm's does) is raised again
         /// by that call under Mono, without end; .NET ignores the nested call, and so does this.
         /// </summary>
