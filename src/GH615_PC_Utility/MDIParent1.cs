@@ -2,6 +2,7 @@ namespace GH615_PC_Utility
 {
     using DevComponents.DotNetBar;
     using System;
+    using System.ComponentModel;
     using System.Data;
     using System.IO;
     using System.Threading;
@@ -66,12 +67,14 @@ namespace GH615_PC_Utility
 
             ToolStripMenuItem waypoints = AddMenu(this.menuStrip1.Items, "&Waypoints", null);
             AddMenu(waypoints.DropDownItems, "&Edit", mnuWaypoints_Click);
-            AddMenu(waypoints.DropDownItems, "&Send", delegate { RunUpload("wayUpload", clsSendData.dtWayPoints); });
+            AddMenu(waypoints.DropDownItems, "&Add row", mnuAddRow_Click);
+            AddMenu(waypoints.DropDownItems, "&Send", delegate { RunUpload("wayUpload", clsSendData.dtWayPoints, "The waypoints have been sent to the watch."); });
 
             ToolStripMenuItem route = AddMenu(this.menuStrip1.Items, "R&oute", null);
             AddMenu(route.DropDownItems, "&New...", mnuRouteNew_Click);
+            AddMenu(route.DropDownItems, "&Add row", mnuAddRow_Click);
             AddMenu(route.DropDownItems, "&Rename...", mnuRouteRename_Click);
-            AddMenu(route.DropDownItems, "&Send", delegate { RunUpload("routeUpload", clsTrackFile.dtRoute); });
+            AddMenu(route.DropDownItems, "&Send", delegate { RunUpload("routeUpload", clsTrackFile.dtRoute, "The route has been sent to the watch."); });
 
             this.menuStrip1.Dock = DockStyle.Top;
             this.dtpDay.Format = DateTimePickerFormat.Short;
@@ -85,8 +88,8 @@ namespace GH615_PC_Utility
             left.Controls.Add(this.lstTrainings);
             left.Controls.Add(this.dtpDay);
             this.grid.Dock = DockStyle.Fill;
-            this.grid.CellParsing += new DataGridViewCellParsingEventHandler(this.grid_CellParsing);
-            this.grid.CellFormatting += new DataGridViewCellFormattingEventHandler(this.grid_CellFormatting);
+            // Mono's grid loses the data row behind its new-row line, so rows are added from the menu.
+            this.grid.AllowUserToAddRows = false;
             this.grid.EditingControlShowing += new DataGridViewEditingControlShowingEventHandler(this.grid_EditingControlShowing);
             this.grid.DataError += delegate(object sender, DataGridViewDataErrorEventArgs e) { e.Cancel = true; };
 
@@ -248,7 +251,7 @@ namespace GH615_PC_Utility
         {
             DataSet ds;
             if (SelectedRecord(out ds))
-                grid.DataSource = Details(ds);
+                ShowTable(Details(ds));
         }
 
         private void mnuCompare_Click(object sender, EventArgs e)
@@ -295,7 +298,7 @@ namespace GH615_PC_Utility
             if (clsDB.divLgnName625)
             {
                 clsTrackFile.dsActDetails = ds.Tables[2];
-                RunUpload("trackUpload", ds.Tables[2]);
+                RunUpload("trackUpload", ds.Tables[2], clsDB.rm.GetString("msgProcSendTrackFile"));
                 return;
             }
             clsTrackFile track = new clsTrackFile();
@@ -310,25 +313,30 @@ namespace GH615_PC_Utility
                 lap["AccruedTime"] = clsCheckSum.getTimefromSec(Convert.ToDouble(lap["AccruedTime"]));
                 lap["TotalTime"] = clsCheckSum.getTimefromSec(Convert.ToDouble(lap["TotalTime"]));
             }
-            RunUpload("trackUploadDB", ds.Tables[2]);
+            RunUpload("trackUploadDB", ds.Tables[2], clsDB.rm.GetString("msgProcSendTrackFile"));
         }
 
         /// <summary>
         /// Runs an upload mode of frmProccess for the rows of table and tells how it ended.
         /// </summary>
-        private void RunUpload(string mode, DataTable table)
+        private void RunUpload(string mode, DataTable table, string done)
         {
-            if (table == null || table.Rows.Count == 0)
+            grid.EndEdit();
+            // Rows the grid added and the user left blank are not sent.
+            foreach (DataRow row in table == null ? new DataRow[0] : table.Select())
+                if (Array.TrueForAll(row.ItemArray, delegate(object value) { return value.ToString() == ""; }))
+                    row.Delete();
+            if (table == null || table.Select().Length == 0)
             {
                 MessageBoxEx.Show("There is nothing to send.", clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
-            grid.EndEdit();
+            table.AcceptChanges();
             DialogResult result = RunProccess(mode);
             if (clsTrackFile.strMode == "full")
                 MessageBoxEx.Show("The watch memory is full.", clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             else if (result == DialogResult.OK)
-                MessageBoxEx.Show(clsDB.rm.GetString("msgProcSendTrackFile"), clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBoxEx.Show(done, clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Information);
             clsTrackFile.strMode = "";
         }
 
@@ -360,7 +368,7 @@ namespace GH615_PC_Utility
         {
             if (clsSendData.dtWayPoints == null)
                 clsSendData.wayPointsTable();
-            grid.DataSource = clsSendData.dtWayPoints;
+            ShowTable(clsSendData.dtWayPoints);
         }
 
         /// <summary>
@@ -374,7 +382,7 @@ namespace GH615_PC_Utility
             if (lstTrainings.SelectedItem != null && SelectedRecord(out ds))
                 for (int i = 0; i < ds.Tables[2].Rows.Count && i < 255; i++)
                     clsTrackFile.dtRoute.Rows.Add(i + 1, clsTrackFile.getLatLon(ds.Tables[2].Rows[i][1].ToString(), 1), clsTrackFile.getLatLon(ds.Tables[2].Rows[i][2].ToString(), 2), "");
-            grid.DataSource = clsTrackFile.dtRoute;
+            ShowTable(clsTrackFile.dtRoute);
             frmRouteName name = new frmRouteName();
             if (name.ShowDialog() == DialogResult.OK)
                 SetRouteName(name.routeNameSend(out routeName));
@@ -390,6 +398,16 @@ namespace GH615_PC_Utility
                 SetRouteName(edit.routeNameSend(out routeName));
         }
 
+        /// <summary>
+        /// A new row, numbered, for the waypoints or the route in the grid.
+        /// </summary>
+        private void mnuAddRow_Click(object sender, EventArgs e)
+        {
+            DataTable table = grid.DataSource as DataTable;
+            if (table != null && (table == clsSendData.dtWayPoints || table == clsTrackFile.dtRoute))
+                table.Rows.Add(table.Rows.Count + 1);
+        }
+
         private void SetRouteName(string name)
         {
             foreach (DataRow row in clsTrackFile.dtRoute.Rows)
@@ -397,30 +415,44 @@ namespace GH615_PC_Utility
         }
 
         /// <summary>
-        /// Degrees typed into a coordinate become millionths (getLatLon), and an altitude typed
-        /// in the chosen unit becomes metres (getHeight).
+        /// Shows a table in the grid; its Int32 columns get cells that convert what is typed.
         /// </summary>
-        private void grid_CellParsing(object sender, DataGridViewCellParsingEventArgs e)
+        private void ShowTable(DataTable table)
         {
-            string column = grid.Columns[e.ColumnIndex].DataPropertyName;
-            if (e.DesiredType != typeof(int) || e.Value == null || e.Value.ToString() == "")
-                return;
-            if (column == "Latitude" || column == "Longitude")
-                e.Value = clsTrackFile.getLatLon(e.Value.ToString(), 0);
-            else if (column == "Altitude")
-                e.Value = clsTrackFile.getHeight(apUnit, e.Value.ToString());
-            else
-                return;
-            e.ParsingApplied = true;
+            grid.DataSource = null;
+            grid.Columns.Clear();
+            foreach (DataColumn column in table.Columns)
+            {
+                DataGridViewColumn col = new DataGridViewColumn(column.DataType == typeof(int) ? new ConvertedCell() : new DataGridViewTextBoxCell());
+                col.DataPropertyName = col.HeaderText = col.Name = column.ColumnName;
+                col.ValueType = column.DataType;
+                grid.Columns.Add(col);
+            }
+            grid.DataSource = table;
         }
 
-        private void grid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+        /// <summary>
+        /// Degrees typed into a coordinate become millionths (getLatLon) and show as degrees; an
+        /// altitude typed in the chosen unit becomes metres (getHeight).
+        /// </summary>
+        private class ConvertedCell : DataGridViewTextBoxCell
         {
-            string column = grid.Columns[e.ColumnIndex].DataPropertyName;
-            if ((column == "Latitude" || column == "Longitude") && e.Value is int)
+            public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
             {
-                e.Value = ((int)e.Value / 1000000.0).ToString("0.000000");
-                e.FormattingApplied = true;
+                string column = OwningColumn.DataPropertyName, text = formattedValue.ToString();
+                if (text != "" && (column == "Latitude" || column == "Longitude"))
+                    return clsTrackFile.getLatLon(text, 0);
+                if (text != "" && column == "Altitude")
+                    return clsTrackFile.getHeight(apUnit, text);
+                return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+            }
+
+            protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+            {
+                string column = OwningColumn.DataPropertyName;
+                if (value is int && (column == "Latitude" || column == "Longitude"))
+                    return ((int)value / 1000000.0).ToString("0.000000");
+                return base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
             }
         }
 

@@ -149,13 +149,13 @@ namespace GH615_PC_Utility
                 buffer[5] = 0x00;
 
                 string name = dtWayPoints.Rows[i][1].ToString();
-                byte[] nameBuf = StrToByteArray(name);
+                byte[] nameBuf = StrToByteArray(name.Length > 6 ? name.Substring(0, 6) : name);
                 for (int j = 0; j < nameBuf.Length; j++)
                 {
                     buffer[j + 8] = nameBuf[j];
                 }
-                // The fixed fields are written after the name, so only bytes 8–13 keep name bytes
-                // and byte 14 is forced to 0. An empty name puts the terminator at byte 8.
+                // The packet holds six name characters (bytes 8–13), so a longer name is cut to
+                // six; byte 14 is forced to 0. An empty name puts the terminator at byte 8.
                 buffer[nameBuf.Length + 8] = 0;
                 buffer[14] = 0x00;
                 // Convert cannot turn DBNull into a number, so icon, altitude, latitude and
@@ -185,7 +185,7 @@ namespace GH615_PC_Utility
                 buffer[5] = 0x01;
 
                 string name = dtWayPoints.Rows[i][1].ToString();
-                byte[] nameBuf = StrToByteArray(name);
+                byte[] nameBuf = StrToByteArray(name.Length > 6 ? name.Substring(0, 6) : name);
                 for (int j = 0; j < nameBuf.Length; j++)
                 {
                     buffer[j + 6] = nameBuf[j];
@@ -194,7 +194,7 @@ namespace GH615_PC_Utility
                 buffer[12] = 0x00;
                 buffer[13] = (byte)Convert.ToInt16(dtWayPoints.Rows[i][2]);
                 // Big-endian here: altitude 300 puts 0x01 in buffer[14] and 0x2C in buffer[15].
-                // The name keeps bytes 6–11 and byte 12 is forced to 0.
+                // The name (cut to six) keeps bytes 6–11 and byte 12 is forced to 0.
                 IntToBytes(Convert.ToInt32(dtWayPoints.Rows[i][3]), out buffer[14], out buffer[15]);
                 IntToBytes(Convert.ToInt32(dtWayPoints.Rows[i][4]), out buffer[16], out buffer[17], out buffer[18], out buffer[19]);
                 IntToBytes(Convert.ToInt32(dtWayPoints.Rows[i][5]), out buffer[20], out buffer[21], out buffer[22], out buffer[23]);
@@ -216,7 +216,7 @@ namespace GH615_PC_Utility
                 buffer[5] = 0x01;
 
                 string name = dtWayPoints.Rows[i][1].ToString();
-                byte[] nameBuf = StrToByteArray(name);
+                byte[] nameBuf = StrToByteArray(name.Length > 6 ? name.Substring(0, 6) : name);
                 for (int j = 0; j < nameBuf.Length; j++)
                 {
                     buffer[j + 6] = nameBuf[j];
