@@ -16,7 +16,7 @@ namespace GH615_PC_Utility
     public class MDIParent1 : Office2007Form
     {
         public static string selectDay;
-        public static string routeName;
+        public static string routeName = "";
         public static string apUnit = "Metric";
         public static bool CurvecompareEnd = true;
 
@@ -332,6 +332,13 @@ namespace GH615_PC_Utility
                 return;
             }
             table.AcceptChanges();
+            foreach (DataRow row in table.Rows)
+                for (int i = 1; i < table.Columns.Count; i++)
+                    if (table.Columns[i].DataType != typeof(string) && row[i] == DBNull.Value)
+                    {
+                        MessageBoxEx.Show("Fill in " + table.Columns[i].ColumnName + " in row " + (table.Rows.IndexOf(row) + 1) + " first.", clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                        return;
+                    }
             DialogResult result = RunProccess(mode);
             if (clsTrackFile.strMode == "full")
                 MessageBoxEx.Show("The watch memory is full.", clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -464,7 +471,7 @@ namespace GH615_PC_Utility
         {
             e.Control.KeyPress -= new KeyPressEventHandler(this.Coordinate_KeyPress);
             e.Control.KeyPress -= new KeyPressEventHandler(this.Number_KeyPress);
-            Type type = grid.CurrentCell.ValueType;
+            Type type = grid.CurrentCell.OwningColumn.ValueType;
             string column = grid.CurrentCell.OwningColumn.DataPropertyName;
             if (column == "Latitude" || column == "Longitude")
                 e.Control.KeyPress += new KeyPressEventHandler(this.Coordinate_KeyPress);

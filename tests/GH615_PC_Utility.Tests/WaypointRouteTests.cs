@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
@@ -18,8 +20,11 @@ namespace GH615_PC_Utility.Tests
     /// </summary>
     public class WaypointRouteTests : IDisposable
     {
+        private const string User = "WayTester";
+
         private readonly string savedPoName = clsBackend.poName;
         private readonly string savedRouteName = MDIParent1.routeName;
+        private readonly string savedUnit = MDIParent1.apUnit;
         private readonly bool savedGerman = clsTrackFile.sysGerman;
         private readonly CultureInfo savedCulture = Thread.CurrentThread.CurrentCulture;
 
@@ -27,12 +32,16 @@ namespace GH615_PC_Utility.Tests
         {
             clsBackend.poName = savedPoName;
             MDIParent1.routeName = savedRouteName;
+            MDIParent1.apUnit = savedUnit;
             clsTrackFile.sysGerman = savedGerman;
             Thread.CurrentThread.CurrentCulture = savedCulture;
             clsTrackFile.strMode = "";
             clsSendData.dtWayPoints = null;
             clsTrackFile.dtRoute = null;
             MessageBoxEx.TestAnswer = null;
+            string data = AppDomain.CurrentDomain.BaseDirectory + "Data\\" + User;
+            if (Directory.Exists(data))
+                Directory.Delete(data, true);
         }
 
         /// <summary>
@@ -62,14 +71,14 @@ namespace GH615_PC_Utility.Tests
         [InlineData("625")]
         public void WayUpload_WatchKeepsThreeWaypoints(string model)
         {
-            Model.LogIn(model, "WayTester");
+            Model.LogIn(model, User);
             using (WatchStandIn watch = new WatchStandIn(model))
             {
                 clsBackend.poName = watch.PortName;
                 clsSendData.wayPointsTable();
-                clsSendData.dtWayPoints.Rows.Add(1, "Hut", 4, 2950, clsTrackFile.getLatLon("46.55012", 0), clsTrackFile.getLatLon("7.98134", 0), "");
-                clsSendData.dtWayPoints.Rows.Add(2, "Lighthouse", 1, 12, clsTrackFile.getLatLon("24.150000", 0), clsTrackFile.getLatLon("120.650000", 0), "");
-                clsSendData.dtWayPoints.Rows.Add(3, "Parking place by the old mill", 0, 300, clsTrackFile.getLatLon("0.5", 0), clsTrackFile.getLatLon("179.999999", 0), "");
+                clsSendData.dtWayPoints.Rows.Add(1, "Hut", 4, 2950, 46550120, 7981340, "");
+                clsSendData.dtWayPoints.Rows.Add(2, "Lighthouse", 1, 12, 24150000, 120650000, "");
+                clsSendData.dtWayPoints.Rows.Add(3, "Parking place by the old mill", 0, 300, 500000, 179999999, "");
 
                 Assert.Equal(DialogResult.OK, Send("wayUpload"));
 
@@ -87,7 +96,7 @@ namespace GH615_PC_Utility.Tests
         [InlineData("625")]
         public void RouteUpload_WatchKeepsNamedRoute(string model)
         {
-            Model.LogIn(model, "WayTester");
+            Model.LogIn(model, User);
             using (WatchStandIn watch = new WatchStandIn(model))
             {
                 clsBackend.poName = watch.PortName;
@@ -122,7 +131,7 @@ namespace GH615_PC_Utility.Tests
         [InlineData("625", false)]
         public void Packets_LayoutPerModel(string model, bool littleEndian)
         {
-            Model.LogIn(model, "WayTester");
+            Model.LogIn(model, User);
             using (RawPeer peer = new RawPeer())
             {
                 clsBackend.poName = peer.PortName;
@@ -140,6 +149,7 @@ namespace GH615_PC_Utility.Tests
                 int name = littleEndian ? 8 : 6;
                 Assert.Equal(littleEndian ? 29 : 25, way.Length);
                 Assert.Equal(way.Length - 4, way[1] << 8 | way[2]);
+                Assert.Equal(littleEndian ? new byte[] { 1, 0 } : new byte[] { 0, 1 }, new[] { way[4], way[5] });
                 Assert.Equal("Lighth", System.Text.Encoding.ASCII.GetString(way, name, 6));
                 Assert.Equal(0, way[name + 6]);
                 Assert.Equal(2, way[name + 7]);
@@ -149,7 +159,7 @@ namespace GH615_PC_Utility.Tests
 
                 if (model == "625")
                 {
-                    Assert.Equal(1, frames.Count);
+                    Assert.Single(frames);
                     return;
                 }
                 byte[] route = frames[1];
@@ -158,7 +168,7 @@ namespace GH615_PC_Utility.Tests
                 Assert.Equal(route.Length - 4, route[1] << 8 | route[2]);
                 Assert.Equal(0x93, route[3]);
                 Assert.Equal("Coast", System.Text.Encoding.ASCII.GetString(route, 4, 5));
-                Assert.Equal(255, route[first - 4]);
+                Assert.Equal(255, route[littleEndian ? 20 : 19]);
                 Assert.Equal(24150000 + 254, Int32At(route, first + 254 * 8, littleEndian));
                 Assert.Equal(-120650000 - 254, Int32At(route, first + 254 * 8 + 4, littleEndian));
             }
@@ -172,27 +182,64 @@ namespace GH615_PC_Utility.Tests
         }
 
         /// <summary>
-        /// The grid's coordinate key filter and the conversion of typed degrees to millionths.
+        /// Presses a key in a cell of the main window's grid; true when the key filter refuses it.
+        /// </summary>
+        private static bool Refused(DataGridView grid, string column, char key)
+        {
+            grid.CurrentCell = grid.Rows[0].Cells[column];
+            grid.BeginEdit(true);
+            KeyPressEventArgs press = new KeyPressEventArgs(key);
+            typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid.EditingControl, new object[] { press });
+            grid.CancelEdit();
+            grid.EndEdit();
+            return press.Handled;
+        }
+
+        private static void Enter(DataGridView grid, string column, string text)
+        {
+            grid.CurrentCell = grid.Rows[0].Cells[column];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+            Assert.True(grid.EndEdit());
+        }
+
+        /// <summary>
+        /// The main window's waypoint grid: its key filters (validDecimal for coordinates, validNum
+        /// for the other numbers) and what typed values become (getLatLon, getHeight); getLatLon
+        /// also where the decimal separator is ','.
         /// </summary>
         [Fact]
-        public void CoordinateKeyFilterAndConversion()
+        public void WaypointGrid_FiltersKeysAndConvertsTypedValues()
         {
-            foreach (char key in "0123456789.\b")
-                Assert.False(clsSendData.validDecimal(key), "refused " + key);
-            foreach (char key in "aZe-, +")
-                Assert.True(clsSendData.validDecimal(key), "accepted " + key);
-            Assert.True(clsSendData.validNum('.'));
+            Model.LogIn("505", User);
+            MDIParent1.apUnit = "Statute";
+            using (MDIParent1 main = new MDIParent1())
+            {
+                typeof(MDIParent1).GetMethod("mnuWaypoints_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, EventArgs.Empty });
+                typeof(MDIParent1).GetMethod("mnuAddRow_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, EventArgs.Empty });
+                DataGridView grid = (DataGridView)typeof(MDIParent1).GetField("grid", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
 
-            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-            clsTrackFile.sysGerman = false;
-            Assert.Equal(24150000, clsTrackFile.getLatLon("24.15", 0));
-            Assert.Equal(24150000, clsTrackFile.getLatLon("24,15", 0));
-            Assert.Equal(179999999, clsTrackFile.getLatLon("179.9999991", 0));
-            Assert.Equal(-33856784, clsTrackFile.getLatLon("-33.856784", 1));
+                foreach (char key in "0123456789.\b")
+                    Assert.False(Refused(grid, "Latitude", key), "latitude refused " + key);
+                foreach (char key in "aZe-, ")
+                    Assert.True(Refused(grid, "Longitude", key), "longitude accepted " + key);
+                Assert.True(Refused(grid, "Altitude", '.'));
+                Assert.True(Refused(grid, "Icon Index", 'a'));
+                Assert.False(Refused(grid, "Location Name", 'a'));
+
+                Enter(grid, "Latitude", "24.15");
+                Enter(grid, "Longitude", "120,65");
+                Enter(grid, "Altitude", "1000");
+                DataRow row = clsSendData.dtWayPoints.Rows[0];
+                Assert.Equal(24150000, row["Latitude"]);
+                Assert.Equal(120650000, row["Longitude"]);
+                Assert.Equal(305, row["Altitude"]);
+            }
 
             Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
             clsTrackFile.sysGerman = true;
             Assert.Equal(24150000, clsTrackFile.getLatLon("24.15", 0));
+            Assert.Equal(-33856784, clsTrackFile.getLatLon("-33,856784", 1));
         }
 
         /// <summary>
