@@ -29,6 +29,7 @@ start_db() {
 start_display() {
     if [ -z "${DISPLAY:-}" ]; then
         Xvfb :99 -screen 0 1024x768x24 -dpi 96 >"$RUN/xvfb.log" 2>&1 &
+        echo $! > "$RUN/xvfb.pid"
         export DISPLAY=:99
         sleep 1
     fi

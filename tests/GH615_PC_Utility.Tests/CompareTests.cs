@@ -94,7 +94,7 @@ namespace GH615_PC_Utility.Tests
 
             Assert.Equal(0, new NEWclsDB().GetTrackAll(day + ",2437073000|" + day + ",2437120000|", out ds));
 
-            Assert.Equal(0, ds.Tables.Count);
+            Assert.Empty(ds.Tables);
             Assert.Equal(0, new NEWclsDB().GetTrackAll("2024-3-8,2438073000", out ds));
         }
 
