@@ -1823,62 +1823,56 @@ namespace GH615_PC_Utility
                             trainL->wMaxPower = (ushort)IPAddress.NetworkToHostOrder((short)maxPwr);
                             trainHeaderMore = *(DB_TRAIN_HEDAER_Pack1*)(bPtr + 4);
                         }
-                        else if (summary == typeof(DB_TRAIN2))
-                        {
-                            DB_TRAIN2* trainL = (DB_TRAIN2*)(bPtr + 4);
-                            trainL->bYear = (byte)(dtTrackName.Year - 2000);
-                            trainL->bMonth = (byte)dtTrackName.Month;
-                            trainL->bDay = (byte)dtTrackName.Day;
-                            trainL->bHour = (byte)dtTrackName.Hour;
-                            trainL->bMinute = (byte)dtTrackName.Minute;
-                            trainL->bSecond = (byte)dtTrackName.Second;
-                            trainL->wTotalPoint = (ushort)dtTrackFile.Rows.Count;
-                            trainL->lTotalTime = time;
-                            trainL->lTotalDistance = dist;
-                            trainL->wLapCnts = (ushort)laps;
-                            trainL->wCalory = (ushort)cal;
-                            trainL->wMaxSpeed = Convert.ToUInt32(maxSpeed * 100);
-                            trainL->cMaxHeart = (byte)maxHR;
-                            trainL->cAvgHeart = (byte)avgHR;
-                            trainL->wAscent = (ushort)ascent;
-                            trainL->wDescent = (ushort)descent;
-                            trainL->sMinAlti = (short)minAlt;
-                            trainL->sMaxAlti = (short)maxAlt;
-                            trainL->wAvgCadns = (ushort)avgCad;
-                            trainL->wBestCadns = (ushort)bestCad;
-                            trainL->wAvgPower = (ushort)avgPwr;
-                            trainL->wMaxPower = (ushort)maxPwr;
-                            trainL->dAvgTemp = (short)avgTemp;
-                            trainL->dMinTemp = (short)minTemp;
-                            trainL->dMaxTemp = (short)maxTemp;
-                            trainHeader = *(DB_TRAIN_HEDAER*)(bPtr + 4);
-                        }
                         else
                         {
-                            DB_TRAIN* trainL = (DB_TRAIN*)(bPtr + 4);
-                            trainL->bYear = (byte)(dtTrackName.Year - 2000);
-                            trainL->bMonth = (byte)dtTrackName.Month;
-                            trainL->bDay = (byte)dtTrackName.Day;
-                            trainL->bHour = (byte)dtTrackName.Hour;
-                            trainL->bMinute = (byte)dtTrackName.Minute;
-                            trainL->bSecond = (byte)dtTrackName.Second;
-                            trainL->wTotalPoint = (ushort)dtTrackFile.Rows.Count;
-                            trainL->lTotalTime = time;
-                            trainL->lTotalDistance = dist;
-                            trainL->wLapCnts = (ushort)laps;
-                            trainL->wCalory = (ushort)cal;
-                            trainL->wMaxSpeed = Convert.ToUInt16(maxSpeed * 100);
-                            trainL->cMaxHeart = (byte)maxHR;
-                            trainL->cAvgHeart = (byte)avgHR;
-                            trainL->wAscent = (ushort)ascent;
-                            trainL->wDescent = (ushort)descent;
-                            trainL->sMinAlti = (short)minAlt;
-                            trainL->sMaxAlti = (short)maxAlt;
-                            trainL->wAvgCadns = (ushort)avgCad;
-                            trainL->wBestCadns = (ushort)bestCad;
-                            trainL->wAvgPower = (ushort)avgPwr;
-                            trainL->wMaxPower = (ushort)maxPwr;
-                            trainHeader = *(DB_TRAIN_HEDAER*)(bPtr + 4);
+                            // DB_TRAIN and DB_TRAIN2 begin with the header's layout.
+                            DB_TRAIN_HEDAER* head = (DB_TRAIN_HEDAER*)(bPtr + 4);
+                            head->bYear = (byte)(dtTrackName.Year - 2000);
+                            head->bMonth = (byte)dtTrackName.Month;
+                            head->bDay = (byte)dtTrackName.Day;
+                            head->bHour = (byte)dtTrackName.Hour;
+                            head->bMinute = (byte)dtTrackName.Minute;
+                            head->bSecond = (byte)dtTrackName.Second;
+                            head->wTotalPoint = (ushort)dtTrackFile.Rows.Count;
+                            head->lTotalTime = time;
+                            head->lTotalDistance = dist;
+                            head->wLapCnts = (ushort)laps;
+                            if (summary == typeof(DB_TRAIN2))
+                            {
+                                DB_TRAIN2* trainL = (DB_TRAIN2*)head;
+                                trainL->wCalory = (ushort)cal;
+                                trainL->wMaxSpeed = Convert.ToUInt32(maxSpeed * 100);
+                                trainL->cMaxHeart = (byte)maxHR;
+                                trainL->cAvgHeart = (byte)avgHR;
+                                trainL->wAscent = (ushort)ascent;
+                                trainL->wDescent = (ushort)descent;
+                                trainL->sMinAlti = (short)minAlt;
+                                trainL->sMaxAlti = (short)maxAlt;
+                                trainL->wAvgCadns = (ushort)avgCad;
+                                trainL->wBestCadns = (ushort)bestCad;
+                                trainL->wAvgPower = (ushort)avgPwr;
+                                trainL->wMaxPower = (ushort)maxPwr;
+                                trainL->dAvgTemp = (short)avgTemp;
+                                trainL->dMinTemp = (short)minTemp;
+                                trainL->dMaxTemp = (short)maxTemp;
+                            }
+                            else
+                            {
+                                DB_TRAIN* trainL = (DB_TRAIN*)head;
+                                trainL->wCalory = (ushort)cal;
+                                trainL->wMaxSpeed = Convert.ToUInt16(maxSpeed * 100);
+                                trainL->cMaxHeart = (byte)maxHR;
+                                trainL->cAvgHeart = (byte)avgHR;
+                                trainL->wAscent = (ushort)ascent;
+                                trainL->wDescent = (ushort)descent;
+                                trainL->sMinAlti = (short)minAlt;
+                                trainL->sMaxAlti = (short)maxAlt;
+                                trainL->wAvgCadns = (ushort)avgCad;
+                                trainL->wBestCadns = (ushort)bestCad;
+                                trainL->wAvgPower = (ushort)avgPwr;
+                                trainL->wMaxPower = (ushort)maxPwr;
+                            }
+                            trainHeader = *head;
                         }
                     }
                 }

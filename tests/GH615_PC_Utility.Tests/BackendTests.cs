@@ -74,7 +74,7 @@ namespace GH615_PC_Utility.Tests
         [Fact]
         public void Backend_TestPortRejectsSilentPort()
         {
-            using (FakePeer peer = new FakePeer("silent"))
+            using (PtyPeer peer = new PtyPeer(""))
             {
                 new clsBackend().writePortFile("COM1", 115200);
 
@@ -88,7 +88,7 @@ namespace GH615_PC_Utility.Tests
         [Fact]
         public void Backend_ReplyWithBadChecksumIsRejected()
         {
-            using (FakePeer peer = new FakePeer("badck"))
+            using (PtyPeer peer = new PtyPeer("7800010500"))
             {
                 clsBackend.poName = peer.PortName;
                 byte[] before = new byte[] { 1, 2, 3 };
@@ -138,66 +138,6 @@ namespace GH615_PC_Utility.Tests
                 Assert.Equal("67", c.hightInch);
                 Assert.Equal("170", c.hightCm);
                 Assert.Contains("Tester", watch.State);
-            }
-        }
-
-        /// <summary>
-        /// A pty peer that is not a working watch: "badck" answers every frame with
-        /// 78 00 01 05 00 (the checksum should be 04), "silent" reads and never answers.
-        /// </summary>
-        private sealed class FakePeer : IDisposable
-        {
-            private const string script =
-                "import os, pty, sys, tty\n" +
-                "m, s = pty.openpty()\n" +
-                "tty.setraw(s)\n" +
-                "os.symlink(os.ttyname(s), sys.argv[1])\n" +
-                "while True:\n" +
-                "    data = os.read(m, 4096)\n" +
-                "    if sys.argv[2] == 'badck':\n" +
-                "        os.write(m, bytes([0x78, 0x00, 0x01, 0x05, 0x00]))\n";
-
-            private readonly Process process;
-            private readonly string folder;
-
-            public FakePeer(string mode)
-            {
-                folder = Path.Combine(Path.GetTempPath(), "peer-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(folder);
-                PortName = Path.Combine(folder, "COM8");
-                File.WriteAllText(Path.Combine(folder, "peer.py"), script);
-
-                ProcessStartInfo info = new ProcessStartInfo("python3", "peer.py \"" + PortName + "\" " + mode);
-                info.WorkingDirectory = folder;
-                info.UseShellExecute = false;
-                info.EnvironmentVariables.Remove("LD_PRELOAD");
-                process = Process.Start(info);
-                for (int i = 0; i < 100 && !File.Exists(PortName); i++)
-                    Thread.Sleep(50);
-                Assert.True(File.Exists(PortName), "fake peer did not start");
-            }
-
-            public string PortName { get; private set; }
-
-            public void Dispose()
-            {
-                try
-                {
-                    if (!process.HasExited)
-                        process.Kill();
-                    process.WaitForExit();
-                    process.Dispose();
-                }
-                catch (Exception)
-                {
-                }
-                try
-                {
-                    Directory.Delete(folder, true);
-                }
-                catch (Exception)
-                {
-                }
             }
         }
     }

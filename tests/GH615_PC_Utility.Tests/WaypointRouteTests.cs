@@ -132,7 +132,7 @@ namespace GH615_PC_Utility.Tests
         public void Packets_LayoutPerModel(string model, bool littleEndian)
         {
             Model.LogIn(model, User);
-            using (RawPeer peer = new RawPeer())
+            using (PtyPeer peer = new PtyPeer("echo"))
             {
                 clsBackend.poName = peer.PortName;
                 clsSendData.wayPointsTable();
@@ -240,89 +240,6 @@ namespace GH615_PC_Utility.Tests
             clsTrackFile.sysGerman = true;
             Assert.Equal(24150000, clsTrackFile.getLatLon("24.15", 0));
             Assert.Equal(-33856784, clsTrackFile.getLatLon("-33,856784", 1));
-        }
-
-        /// <summary>
-        /// A pty peer that writes every frame it receives to a file, one hex line each, and
-        /// answers it with an empty frame of the same command.
-        /// </summary>
-        private sealed class RawPeer : IDisposable
-        {
-            private const string script =
-                "import os, pty, sys, tty\n" +
-                "m, s = pty.openpty()\n" +
-                "tty.setraw(s)\n" +
-                "os.symlink(os.ttyname(s), sys.argv[1])\n" +
-                "buf = b''\n" +
-                "while True:\n" +
-                "    buf += os.read(m, 4096)\n" +
-                "    while len(buf) > 3 and len(buf) >= (buf[1] << 8 | buf[2]) + 4:\n" +
-                "        n = (buf[1] << 8 | buf[2]) + 4\n" +
-                "        with open(sys.argv[2], 'a') as f:\n" +
-                "            f.write(buf[:n].hex() + '\\n')\n" +
-                "        os.write(m, bytes([buf[3], 0, 0, 0]))\n" +
-                "        buf = buf[n:]\n";
-
-            private readonly Process process;
-            private readonly string folder;
-            private readonly string log;
-
-            public RawPeer()
-            {
-                folder = Path.Combine(Path.GetTempPath(), "peer-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(folder);
-                PortName = Path.Combine(folder, "COM9");
-                log = Path.Combine(folder, "frames.txt");
-                File.WriteAllText(Path.Combine(folder, "peer.py"), script);
-
-                ProcessStartInfo info = new ProcessStartInfo("python3", "peer.py \"" + PortName + "\" \"" + log + "\"");
-                info.WorkingDirectory = folder;
-                info.UseShellExecute = false;
-                info.EnvironmentVariables.Remove("LD_PRELOAD");
-                process = Process.Start(info);
-                for (int i = 0; i < 100 && !File.Exists(PortName); i++)
-                    Thread.Sleep(50);
-                Assert.True(File.Exists(PortName), "peer did not start");
-            }
-
-            public string PortName { get; private set; }
-
-            public List<byte[]> Frames
-            {
-                get
-                {
-                    List<byte[]> frames = new List<byte[]>();
-                    foreach (string line in File.ReadAllLines(log))
-                    {
-                        byte[] frame = new byte[line.Length / 2];
-                        for (int i = 0; i < frame.Length; i++)
-                            frame[i] = Convert.ToByte(line.Substring(2 * i, 2), 16);
-                        frames.Add(frame);
-                    }
-                    return frames;
-                }
-            }
-
-            public void Dispose()
-            {
-                try
-                {
-                    if (!process.HasExited)
-                        process.Kill();
-                    process.WaitForExit();
-                    process.Dispose();
-                }
-                catch (Exception)
-                {
-                }
-                try
-                {
-                    Directory.Delete(folder, true);
-                }
-                catch (Exception)
-                {
-                }
-            }
         }
     }
 }
