@@ -25,7 +25,7 @@ namespace GH615_PC_Utility.Tests
 
         public CompareTests()
         {
-            DeleteUserFolder();
+            Model.DeleteUserFolder(user);
             Model.LogIn("505", user);
         }
 
@@ -33,16 +33,7 @@ namespace GH615_PC_Utility.Tests
         {
             foreach (KeyValuePair<FieldInfo, object> field in savedStatics)
                 field.Key.SetValue(null, field.Value);
-            DeleteUserFolder();
-        }
-
-        private void DeleteUserFolder()
-        {
-            if (!Directory.Exists(userFolder))
-                return;
-            foreach (string file in Directory.GetFiles(userFolder, "*", SearchOption.AllDirectories))
-                File.SetAttributes(file, FileAttributes.Normal);
-            Directory.Delete(userFolder, true);
+            Model.DeleteUserFolder(user);
         }
 
         /// <summary>

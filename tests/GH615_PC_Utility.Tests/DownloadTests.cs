@@ -32,7 +32,7 @@ namespace GH615_PC_Utility.Tests
 
         public DownloadTests()
         {
-            DeleteUserFolder();
+            Model.DeleteUserFolder(user);
         }
 
         public void Dispose()
@@ -43,16 +43,7 @@ namespace GH615_PC_Utility.Tests
             MessageBoxEx.TestAnswer = null;
             foreach (KeyValuePair<FieldInfo, object> field in savedDB)
                 field.Key.SetValue(null, field.Value);
-            DeleteUserFolder();
-        }
-
-        private void DeleteUserFolder()
-        {
-            if (!Directory.Exists(userFolder))
-                return;
-            foreach (string file in Directory.GetFiles(userFolder, "*", SearchOption.AllDirectories))
-                File.SetAttributes(file, FileAttributes.Normal);
-            Directory.Delete(userFolder, true);
+            Model.DeleteUserFolder(user);
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Resources;
 
 namespace GH615_PC_Utility.Tests
@@ -30,6 +32,19 @@ namespace GH615_PC_Utility.Tests
             clsDB.divName625XT = clsDB.divLgnName625XT;
             clsDB.CultureInfo = "en";
             clsDB.rm = new ResourceManager("GH615_PC_Utility.Resource", typeof(LoginForm).Assembly);
+        }
+
+        /// <summary>
+        /// Deletes a test user's records, which the program leaves read-only.
+        /// </summary>
+        public static void DeleteUserFolder(string user)
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory + "Data/" + user + "/";
+            if (!Directory.Exists(folder))
+                return;
+            foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+                File.SetAttributes(file, FileAttributes.Normal);
+            Directory.Delete(folder, true);
         }
     }
 }
