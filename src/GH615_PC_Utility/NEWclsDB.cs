@@ -6,7 +6,7 @@ using System.IO;
 namespace GH615_PC_Utility
 {
     /// <summary>
-    /// The record store. A download fills the three staging tables for one training session, and
+    /// The record store. A download fills the three staging tables for one training record, and
     /// SaveToFile writes them as one XML file under Data\&lt;user&gt;\[GH625\]&lt;yyyy&gt;\&lt;M-d&gt;\, which
     /// GetTrackHead and GetTrackAll read back. The user profiles are clsDB's.
     /// </summary>
@@ -50,7 +50,7 @@ namespace GH615_PC_Utility
         }
 
         /// <summary>
-        /// Writes the session just parsed for head x of clsTrackFile.dtTrackHead (key
+        /// Writes the record just parsed for head x of clsTrackFile.dtTrackHead (key
         /// "yyyy-M-d,h:m:s,index") as Data\...\yyyy\M-d\yyMdHHmmss.xml: the header row, the laps and
         /// the points, and a note the file already had. Runs on the download thread, so it
         /// logs instead of showing errors.
@@ -102,7 +102,7 @@ namespace GH615_PC_Utility
         }
 
         /// <summary>
-        /// Lists the sessions stored for one day ("yyyy-M-d"): one row each, [0] the file name,
+        /// Lists the records stored for one day ("yyyy-M-d"): one row each, [0] the file name,
         /// [1] the date, [2] the start time, in start-time order. Returns the count.
         /// </summary>
         public new int GetTrackHead(string date, out DataTable dt)
@@ -135,7 +135,7 @@ namespace GH615_PC_Utility
         }
 
         /// <summary>
-        /// Reads the sessions named by keys ("yyyy-M-d,name|..." or a single "yyyy-M-d,name") into
+        /// Reads the records named by keys ("yyyy-M-d,name|..." or a single "yyyy-M-d,name") into
         /// fresh tables, in key order: [0] the header rows, [1] the laps, [2] the points, and [3]
         /// "tblnote" when the first file has a note. Returns the number read, or 0 when any key
         /// cannot be read.
