@@ -85,9 +85,8 @@ namespace GH615_PC_Utility
                 }
                 catch (Exception)
                 {
-                    // Every non-digit character becomes a space so that only the number remains
-                    // for conversion. A name with digits in two separate places still fails to
-                    // convert.
+                    // Every non-digit character becomes a space so that only the numbers remain;
+                    // the last of them is the port number, e.g. "/dev/ttyS1a2" gives 2.
                     for (int k = 0; k < portNameArr[i].Length; k++)
                     {
                         int ascii = Convert.ToChar(portNameArr[i][k]);
@@ -98,7 +97,8 @@ namespace GH615_PC_Utility
                                                        Convert.ToChar(' '));
                         }
                     }
-                    icomport[i] = Convert.ToInt32(portNameArr[i]);
+                    string[] numbers = portNameArr[i].Trim().Split(' ');
+                    icomport[i] = Convert.ToInt32(numbers[numbers.Length - 1]);
                 }
             }
             // Sorting as integers puts COM2 before COM10; a string sort would put COM10 first.
@@ -122,9 +122,8 @@ namespace GH615_PC_Utility
                 cboPortName.SelectedIndex = 0;
                 for (int i = 0; i < cboPortName.Items.Count; i++)
                 {
-                    // Contains rather than equality means a saved "COM1" also matches "COM10" and
-                    // so on. The loop does not stop, so the last match wins.
-                    if (cboPortName.Items[i].ToString().Contains(clsBackend.poName))
+                    // Equality, so a saved "COM1" does not also match "COM10".
+                    if (cboPortName.Items[i].ToString() == clsBackend.poName)
                         cboPortName.SelectedIndex = i;
                 }
             }

@@ -1176,6 +1176,8 @@ namespace GH615_PC_Utility
                 dtTrackHead.Columns.Add("Header");
                 dtTrackHead.Columns.Add("HeaderDetails");
 
+                // add is an instance field shared with the parse methods, so it is reset here.
+                add = 3;
                 for (int i = 0; i < r; i++)
                 {
                     DataRow dr2;
@@ -1201,9 +1203,6 @@ namespace GH615_PC_Utility
 
                     dtTrackHead.Rows.Add(dr2);
 
-                    // The offset starts from the current value of the add field and is not reset
-                    // here. The parse relies on add holding the expected offset when this method
-                    // is called.
                     add = add + 24;
                 }
                 dtTrackHead.AcceptChanges();
@@ -2367,9 +2366,7 @@ namespace GH615_PC_Utility
 
             Track[i + 6] = (byte)dsActivity.Rows.Count;
 
-            // The duration here is taken from row 3, column 0, while the other summary fields come
-            // from row 0.
-            string strTime = dsActivity.Rows[3][0].ToString();
+            string strTime = dsActivity.Rows[0][3].ToString();
             string[] strDur = strTime.Split(':');
 
             int timeDur;
@@ -2416,9 +2413,7 @@ namespace GH615_PC_Utility
 
                 clsSendData.IntToBytes(Convert.ToInt32(dsActivity.Rows[i][20]), out Track[8 + j], out Track[9 + j], out Track[10 + j], out Track[11 + j]);
                 clsSendData.IntToBytes(Convert.ToInt32(dsActivity.Rows[i][21]), out Track[12 + j], out Track[13 + j]);
-                // The lap speed is sent as an integer taken straight from the column, without
-                // getSpeed encoding.
-                clsSendData.IntToBytes(Convert.ToInt32(dsActivity.Rows[i][22]), out Track[14 + j], out Track[15 + j]);
+                clsSendData.IntToBytes(getSpeed(dsActivity.Rows[i][22].ToString()), out Track[14 + j], out Track[15 + j]);
 
                 Track[16 + j] = (byte)Convert.ToInt32(dsActivity.Rows[i][23]);
                 Track[17 + j] = (byte)Convert.ToInt32(dsActivity.Rows[i][24]);
@@ -2768,8 +2763,8 @@ namespace GH615_PC_Utility
             {
                 nCheckSum ^= bytes[i];
             }
-            // The final byte is sent as 0x00.
-            bytes[add] = 0x00;
+            // The final byte is the XOR of the bytes after the first.
+            bytes[add] = (byte)nCheckSum;
             GH505.clsBackend backend = new GH505.clsBackend();
             //To read training session file
             if (backend.ComSend(bytes, 25))

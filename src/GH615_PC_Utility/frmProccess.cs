@@ -1122,7 +1122,8 @@ namespace GH615_PC_Utility
 
         /// <summary>
         /// Sends the header, then the lap chunks (session0 × 56), then the point chunks (session1 ×
-        /// 73). A header that fails to build closes the form without sending anything.
+        /// 73, or 63 for the 1000/580P/580B). A header that fails to build closes the form without
+        /// sending anything.
         /// </summary>
         private void trackupThread3()
         {
@@ -1203,19 +1204,21 @@ namespace GH615_PC_Utility
                     }
                 }
             }
+            // Points are sliced as sendTrackFile counted them: 63 a chunk for the 1000/580P/580B.
+            int maxPointTrans = (clsDB.divLgnName1000 || clsDB.divLgnName580P || clsDB.divLgnName580B) ? 63 : MAX_COMM_POINT;
             for (int ss = 0; ss < session1; ss++)
             {
-                mx = MAX_COMM_POINT;
-                // This simplifies to ss * 73. For example, with 200 points the last chunk is 146
-                // to 146 + 54 = 200.
-                cntrPointFrom = (session1 - (session1 - ss)) * MAX_COMM_POINT;
+                mx = maxPointTrans;
+                // This simplifies to ss * maxPointTrans. For example, with 200 points and 73 a
+                // chunk the last chunk is 146 to 146 + 54 = 200.
+                cntrPointFrom = (session1 - (session1 - ss)) * maxPointTrans;
 
                 if (session1 == 1)
                     mx = totalPoint;
                 else if (lastSession1 != 0 && session1 == (ss + 1))
                     mx = cntrPointFrom + lastSession1;
                 else
-                    mx = MAX_COMM_POINT * (ss + 1);
+                    mx = maxPointTrans * (ss + 1);
 
                 if (track.trackPointsUploadDB2(cntrPointFrom, mx, activityStart))
                 {

@@ -1,7 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace GH615_PC_Utility.Tests
@@ -42,8 +47,9 @@ namespace GH615_PC_Utility.Tests
             {
                 clsBackend.poName = watch.PortName;
                 clsTrackFile.dataBytes = null;
+                clsTrackFile track = new clsTrackFile();
 
-                Assert.True(new clsTrackFile().GetTrackHeader());
+                Assert.True(track.GetTrackHeader());
 
                 byte[] reply = clsTrackFile.dataBytes;
                 int length = reply[1] << 8 | reply[2];
@@ -53,6 +59,62 @@ namespace GH615_PC_Utility.Tests
                 Assert.NotEqual(0, length);
                 Assert.Equal(0, length % 24);
                 Assert.Equal(length / 24, clsTrackFile.dtTrackHead.Rows.Count);
+
+                // A second read on the same instance parses the same headers.
+                DataTable first = clsTrackFile.dtTrackHead;
+                Assert.True(track.GetTrackHeader());
+                Assert.Equal(first.Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]), clsTrackFile.dtTrackHead.Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]));
+            }
+        }
+
+        /// <summary>
+        /// Reading a training record first initialises the training memory (0x80) with a frame that
+        /// carries its checksum.
+        /// </summary>
+        [Fact]
+        public void Backend_TrainModeRequestCarriesItsChecksum()
+        {
+            using (PtyPeer peer = new PtyPeer("echo"))
+            {
+                clsBackend.poName = peer.PortName;
+
+                new clsTrackFile().GetTrackFile();
+
+                Assert.Equal(new byte[] { 0x02, 0x00, 0x05, 0x80, 0x00, 0x01, 0x00, 0x01, 0x85 }, peer.Frames[0]);
+            }
+        }
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int symlink(string target, string link);
+
+        /// <summary>
+        /// Port settings preselect the saved port: a saved COM1 beside COM10 (the names Mono lists
+        /// as /dev/ttyUSB1 and /dev/ttyUSB10).
+        /// </summary>
+        [Fact]
+        public void PortSettings_PreselectsTheSavedPort()
+        {
+            List<string> made = new List<string>();
+            foreach (string link in new[] { "/dev/ttyUSB1", "/dev/ttyUSB10" })
+                if (!File.Exists(link) && symlink("/dev/null", link) == 0)
+                    made.Add(link);
+            try
+            {
+                new clsBackend().writePortFile("COM1", 115200);
+                Model.LogIn("505");
+                using (FrmConfiguration form = new FrmConfiguration())
+                {
+                    form.Show();
+                    ComboBox ports = (ComboBox)form.Controls.Find("cboPortName", true)[0];
+                    Assert.Contains("COM10", ports.Items.Cast<string>());
+                    Assert.Equal("COM1", ports.SelectedItem);
+                    form.Close();
+                }
+            }
+            finally
+            {
+                foreach (string link in made)
+                    File.Delete(link);
             }
         }
 

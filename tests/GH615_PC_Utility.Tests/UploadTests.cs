@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -191,6 +192,51 @@ namespace GH615_PC_Utility.Tests
                 Assert.Equal("118", (string)copy.Element("laps").Elements().Last().Element("start"));
                 Assert.Equal("47311900", (string)copy.Element("points").Elements().Last().Element("lat"));
             }
+            if (!db2)
+                return;
+
+            // The "trackUpload" mode slices the points as sendTrackFile counted them: 63 a packet.
+            using (PtyPeer peer = new PtyPeer("echo"))
+            {
+                clsBackend.poName = peer.PortName;
+                clsTrackFile.strMode = "trackUpload";
+                new frmProccess().ShowDialog();
+                List<byte[]> frames = peer.Frames;
+                Assert.Equal(5, frames.Count);
+                Assert.Equal(new[] { 0, 62, 63, 119 }, new[] { frames[3][22] | frames[3][23] << 8, frames[3][24] | frames[3][25] << 8,
+                    frames[4][22] | frames[4][23] << 8, frames[4][24] | frames[4][25] << 8 });
+            }
+        }
+
+        /// <summary>
+        /// The summary packet of an activity file's laps: the duration from the first lap row's
+        /// time column, and a lap speed with decimals sent in hundredths.
+        /// </summary>
+        [Fact]
+        public void ActivityLapPacket_TakesDurationAndSpeedOfTheLapRows()
+        {
+            Model.LogIn("505", User);
+            clsTrackFile.dsActivity = new DataTable();
+            for (int c = 0; c < 29; c++)
+                clsTrackFile.dsActivity.Columns.Add();
+            for (int i = 0; i < 2; i++)
+            {
+                DataRow row = clsTrackFile.dsActivity.NewRow();
+                for (int c = 0; c < 29; c++)
+                    row[c] = "1";
+                row[3] = "00:20:00";
+                row[6] = "16.08";
+                row[18] = row[19] = "00:10:00";
+                row[22] = "25.5";
+                clsTrackFile.dsActivity.Rows.Add(row);
+            }
+
+            Assert.True(new clsTrackFile().trackPointsUploadAct2Lap(new DateTime(2024, 5, 6)));
+
+            byte[] p = clsTrackFile.dataBytes;
+            Assert.Equal(12000, p[11] << 24 | p[12] << 16 | p[13] << 8 | p[14]);
+            Assert.Equal(2550, p[35 + 14] << 8 | p[35 + 15]);
+            Assert.Equal(2550, p[35 + 22 + 14] << 8 | p[35 + 22 + 15]);
         }
 
         private static void AssertFrame(byte cmd, int payload)
