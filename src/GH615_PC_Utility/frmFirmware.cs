@@ -532,8 +532,8 @@ namespace GH615_PC_Utility
             byte[] s1 = new byte[] { 0x11, 0, 2, 0, 0, 2 };
             if (!LinkUSB.ComSend(s1, 0x32))
             {
-                // Result code 555 is above FWcount (257), so it stops the timer. However, the
-                // timer shows no message for this code.
+                // Result code 555 is above FWcount (257), so it stops the timer, which shows the
+                // failure message.
                 progress = 555;
                 return;
             }
@@ -582,8 +582,7 @@ namespace GH615_PC_Utility
             byte[] s1 = new byte[] { 0xFE, 0x00, 0x4D, 0x04, 0x49 };
             if (!ftpbackend.ComSend(s1, 0x34))
             {
-                // Result code 7770 stops the timer, but it matches none of the codes that the
-                // timer shows a message for.
+                // Result code 7770 stops the timer, which shows the failure message.
                 progress = 7770;
                 return;
             }
@@ -649,9 +648,9 @@ namespace GH615_PC_Utility
 
                 if (clsDB.divLgnName1000)
                 {
-                    // The code 7777 is never set by the worker. The only failure shown here is
-                    // 6000.
-                    if (progress == 7777 || progress == 6000)
+                    // 7770 (opening command), 6000 (a block) and 7777 (0x1E61, closing command)
+                    // are the worker's failures.
+                    if (progress == 7770 || progress == 7777 || progress == 6000)
                         MessageBoxEx.Show(clsDB.rm.GetString("msgFirmTimer"), clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     if (progress == FWcount)
                     {
@@ -671,7 +670,7 @@ namespace GH615_PC_Utility
                 }
                 else if (clsDB.divLgnName625)
                 {
-                    if (progress == 444)
+                    if (progress == 555 || progress == 444)
                         MessageBoxEx.Show(clsDB.rm.GetString("msgFirmTimer"), clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     if (progress == FWcount)
                     {

@@ -107,10 +107,14 @@ namespace GH615_PC_Utility
 				// lblDOB must hold text that Convert.ToDateTime can parse under the current
 				// culture, or this throws.
 				this.dtpDob.Value = System.Convert.ToDateTime(this.lblDOB.Text);
-				// Any text not starting with "Female" leaves rbMale checked, its designer default.
+				// Any text not starting with "Female" checks rbMale.
 				if (this.lblGenAge.Text.StartsWith("Female"))
 				{
 					this.rbFemale.Checked = true;
+				}
+				else
+				{
+					this.rbMale.Checked = true;
 				}
 				// This parsing relies on the exact label format written by loadData(0), "N lb/ N
 				// kg" and "N Inch /N cm". A different format, or an empty label, throws here.
@@ -133,16 +137,22 @@ namespace GH615_PC_Utility
 			this.lblDOB.Text = date.Date.ToString("dd-MMM-yyyy");
 			if (this.rbFemale.Checked)
 			{
-				// Age is the difference in years only, so it is one too high before this year's
-				// birthday.
-				this.lblGenAge.Text = "Female/ " + (DateTime.Now.Year - date.Year).ToString();
+				this.lblGenAge.Text = "Female/ " + Age(date).ToString();
 			}
 			else
 			{
-				this.lblGenAge.Text = "Male/ " + (DateTime.Now.Year - date.Year).ToString();
+				this.lblGenAge.Text = "Male/ " + Age(date).ToString();
 			}
 			this.lblWeight.Text = this.nudWeightlb.Value.ToString() + " lb/ " + this.nudWeightKg.Value.ToString() + " kg";
 			this.lblHight.Text = this.nudInch.Value.ToString() + " Inch /" + this.nudCM.Value.ToString() + " cm";
+		}
+		/// <summary>
+		/// Age in whole years: one less than the difference in years before this year's birthday.
+		/// </summary>
+		private static int Age(DateTime dob)
+		{
+			DateTime now = DateTime.Now;
+			return now.Year - dob.Year - (now.Month * 100 + now.Day < dob.Month * 100 + dob.Day ? 1 : 0);
 		}
 		private void buttonX2_Click_1(object sender, EventArgs e)
 		{
@@ -201,8 +211,8 @@ namespace GH615_PC_Utility
 			{
 				clsBackend.objSysConfigGH.gender = "Male";
 			}
-			// Uses the same year-only age as the label shown after saving.
-			clsBackend.objSysConfigGH.age = DateTime.Now.Year - this.dtpDob.Value.Year;
+			// Uses the same age as the label shown after saving.
+			clsBackend.objSysConfigGH.age = Age(this.dtpDob.Value);
 			clsBackend.objSysConfigGH.weightlb = this.nudWeightlb.Value.ToString();
 			clsBackend.objSysConfigGH.weightKg = this.nudWeightKg.Value.ToString();
 			clsBackend.objSysConfigGH.hightInch = this.nudInch.Value.ToString();

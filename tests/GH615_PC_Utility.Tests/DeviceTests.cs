@@ -68,7 +68,12 @@ namespace GH615_PC_Utility.Tests
                     Assert.Equal("GB-580B", Find<Control>(form, "lblDeviceName").Text);
                     Assert.Equal("3", Find<Control>(form, "lblCTrack").Text);
 
+                    // Female picked and the edit reset: the next edit shows the stored Male again.
                     Find<ButtonX>(form, "sysInfobtnEdit").PerformClick();
+                    Find<RadioButton>(form, "rbFemale").Checked = true;
+                    Find<ButtonX>(form, "sysInfobtnReset").PerformClick();
+                    Find<ButtonX>(form, "sysInfobtnEdit").PerformClick();
+                    Assert.True(Find<RadioButton>(form, "rbMale").Checked);
                     Find<NumericUpDown>(form, "nudWeightKg").Value = 80;
                     Find<DateTimePicker>(form, "dtpDob").Value = new DateTime(1990, 3, 4);
                     Find<ButtonX>(form, "sysInfobtnSave").PerformClick();
@@ -81,6 +86,7 @@ namespace GH615_PC_Utility.Tests
                 Assert.Contains("\"weight_lb\": 176,", state);
                 Assert.Contains("\"birth_year\": 1990,", state);
                 Assert.Contains("\"birth_day\": 4", state);
+                Assert.Contains("\"gender\": 0,", state);
 
                 using (frmsysinfo form = new frmsysinfo())
                 {
@@ -227,6 +233,25 @@ namespace GH615_PC_Utility.Tests
                 Assert.Contains("\"bytes\": " + sent + ",", state);
                 byte[] hash = SHA1.Create().ComputeHash(File.ReadAllBytes(path), 0, sent);
                 Assert.Contains(BitConverter.ToString(hash).Replace("-", "").ToLower(), state);
+            }
+        }
+
+        /// <summary>
+        /// A watch that does not answer the opening command: the failure is shown.
+        /// </summary>
+        [Theory]
+        [InlineData("625", 0x40000, 0, null)]
+        [InlineData("1000", 0x3b020, 0x3b000, "GB-1000 firmware update file")]
+        public void Firmware_SilentWatchShowsTheFailure(string model, int size, int nameAt, string name)
+        {
+            using (PtyPeer peer = new PtyPeer(""))
+            {
+                Model.LogIn(model, "DeviceTester");
+                clsBackend.poName = peer.PortName;
+
+                List<string> shown = Flash(FirmwareFile(size, nameAt, name));
+
+                Assert.Equal(clsDB.rm.GetString("msgFirmTimer"), shown[shown.Count - 1]);
             }
         }
 
