@@ -274,7 +274,7 @@ namespace GH615_PC_Utility
                             }
 
                             // Re-read after the deletions. If every day folder was empty, the year
-                            // folder and its node are removed.
+                            // node is removed, and the year folder too when it holds no files.
                             dayOnly = Directory.GetDirectories(d);
 
                             if (dayOnly.Length > 0)
@@ -315,11 +315,13 @@ namespace GH615_PC_Utility
                             }
                             else
                             {
-                                Directory.Delete(d);
+                                // A folder that still holds files is kept.
+                                if (Directory.GetFiles(d).Length == 0)
+                                    Directory.Delete(d);
                                 TrainingtreeView.Nodes.Remove(TrainingtreeView.Nodes[TrainingtreeView.Nodes.IndexOfKey(year)]);
                             }
                         }
-                        else
+                        else if (Directory.GetFiles(d).Length == 0)
                             Directory.Delete(d);
 
                         // The next year node is appended at this index. Row lookups above depend

@@ -317,12 +317,12 @@ namespace GH615_PC_Utility
                 return 2;
             string query;
             // "yyyy-M-d" does not zero-pad, so the 5th of March is written as month 3, day 5
-            // without leading zeros. "hh" is the 12-hour clock, so afternoon times repeat morning
-            // ones. The point count is the number of rows in dtTrackMaster.
+            // without leading zeros. "HH" is the 24-hour clock. The point count is the number of
+            // rows in dtTrackMaster.
             if (!divLgnName505)
-                query = "insert into trackMaster values(" + autoID + ",'" + System.DateTime.Now.ToString("yyyy-M-d") + "','" + System.DateTime.Now.ToString("hh:mm:ss") + "','0','0','0','0','0','0','" + dtTrackMaster.Rows.Count.ToString() + "',1," + uID + ",0)";
+                query = "insert into trackMaster values(" + autoID + ",'" + System.DateTime.Now.ToString("yyyy-M-d") + "','" + System.DateTime.Now.ToString("HH:mm:ss") + "','0','0','0','0','0','0','" + dtTrackMaster.Rows.Count.ToString() + "',1," + uID + ",0)";
             else
-                query = "insert into trackMaster2 values(" + autoID + ",'" + System.DateTime.Now.ToString("yyyy-M-d") + "','" + System.DateTime.Now.ToString("hh:mm:ss") + "','0','0','0','0','0','0','" + dtTrackMaster.Rows.Count.ToString() + "',1," + uID + ",0,'1','0','0','0','0','0','0')";
+                query = "insert into trackMaster2 values(" + autoID + ",'" + System.DateTime.Now.ToString("yyyy-M-d") + "','" + System.DateTime.Now.ToString("HH:mm:ss") + "','0','0','0','0','0','0','" + dtTrackMaster.Rows.Count.ToString() + "',1," + uID + ",0,'1','0','0','0','0','0','0')";
             return 1;
         }
 

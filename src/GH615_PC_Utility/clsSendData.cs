@@ -13,12 +13,11 @@ namespace GH615_PC_Utility
 
         /// <summary>
         /// Returns true to reject the key and false to accept it. Letters, digits, space, backspace
-        /// (8) and DEL (127) are accepted. Convert.ToInt16 throws OverflowException for characters
-        /// above U+7FFF.
+        /// (8) and DEL (127) are accepted.
         /// </summary>
         public static bool validAlfaNum(char key)
         {
-            int i = Convert.ToInt16(key);
+            int i = Convert.ToInt32(key);
 
             if (i >= 65 && i <= 90) return false;
             else if (i >= 97 && i <= 122) return false;
@@ -63,7 +62,7 @@ namespace GH615_PC_Utility
 
         public static bool validNum(char key)
         {
-            int i = Convert.ToInt16(key);
+            int i = Convert.ToInt32(key);
             if (i >= 48 && i <= 57) return false;
             else if (i == 127 || i == 8) return false;
             else return true;
@@ -74,7 +73,7 @@ namespace GH615_PC_Utility
         /// </summary>
         public static bool validDecimal(char key)
         {
-            int i = Convert.ToInt16(key);
+            int i = Convert.ToInt32(key);
             if (i >= 48 && i <= 57) return false;
             else if (i == 46 || i == 127 || i == 8) return false;
             else return true;

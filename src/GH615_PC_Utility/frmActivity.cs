@@ -91,12 +91,21 @@ namespace GH615_PC_Utility
             be.Preference(out dtPreferences);
             SaveFileDialog saveFileDialog1 = new SaveFileDialog();
             saveFileDialog1.Filter = "Activity File(*.act)|*.act";
-            // The default name is the user name followed by 12 digits. Because "hh" is a 12-hour
-            // clock, saves twelve hours apart suggest the same name.
-            saveFileDialog1.FileName = clsDB.uName + DateTime.Now.ToString("yyMMddhhmmss");
+            // The default name is the user name followed by 12 digits, the time on the 24-hour
+            // clock.
+            saveFileDialog1.FileName = clsDB.uName + DateTime.Now.ToString("yyMMddHHmmss");
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                Save(saveFileDialog1.FileName);
+                try
+                {
+                    Save(saveFileDialog1.FileName);
+                }
+                catch (Exception ex)
+                {
+                    // A target that cannot be written is reported, and the form stays open.
+                    MessageBoxEx.Show(ex.Message, clsDB.msgHead, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+                    return;
+                }
                 MessageBoxEx.Show(clsDB.rm.GetString("msgActbtnSave") + " : " + saveFileDialog1.FileName, clsDB.msgHead, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                 this.DialogResult = DialogResult.OK;
                 this.Close();
@@ -144,14 +153,19 @@ namespace GH615_PC_Utility
             drNew[0] = "Sport Name";
             dsActivity.Tables[2].Rows.Add(drNew);
 
+            try
             {
                 // WriteXml cannot overwrite a read-only file, so an existing target is reset to
-                // Normal first; the file is made read-only again right after writing.
+                // Normal first; the file is made read-only again after writing, even when
+                // WriteXml throws.
                 if (File.Exists(filename))
                     File.SetAttributes(filename, FileAttributes.Normal);
                 dsActivity.WriteXml(filename, XmlWriteMode.WriteSchema);
-                // If WriteXml throws, this line is skipped and the file may be left writable.
-                File.SetAttributes(filename, FileAttributes.ReadOnly);
+            }
+            finally
+            {
+                if (File.Exists(filename))
+                    File.SetAttributes(filename, FileAttributes.ReadOnly);
             }
             // The selected index is stored only after the write succeeds, since an exception above
             // skips this line.

@@ -202,7 +202,7 @@ namespace GH615_PC_Utility
             this.txtfile.Location = new System.Drawing.Point(91, 16);
             this.txtfile.MaxLength = 14;
             this.txtfile.Name = "txtfile";
-            this.txtfile.ReadOnly = true;
+            this.txtfile.ReadOnly = false;
             this.txtfile.Size = new System.Drawing.Size(209, 21);
             this.txtfile.TabIndex = 43;
             this.txtfile.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.rutEnterNameTxtBox_KeyPress);

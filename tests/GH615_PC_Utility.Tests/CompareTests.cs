@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using DevComponents.DotNetBar;
 using Xunit;
 
 namespace GH615_PC_Utility.Tests
@@ -77,6 +78,28 @@ namespace GH615_PC_Utility.Tests
             Assert.Equal(new[] { "300", "301", "302", "303", "100", "101", "102" }, ds.Tables[2].Rows.Cast<DataRow>().Select(r => r["Altitude"].ToString()));
         }
 
+        /// <summary>
+        /// The curve window lists the records and keeps a folder of the user's that holds files
+        /// but no day folders.
+        /// </summary>
+        [Fact]
+        public void Compare_TreeListsRecordsAndKeepsOtherFolders()
+        {
+            Store(day + ",7:30:0,0", 3, 100);
+            Directory.CreateDirectory(userFolder + "exports");
+            File.WriteAllText(userFolder + "exports/run.act", "");
+
+            using (CurveCompare form = new CurveCompare())
+            {
+                form.Show();
+                TreeView tree = (TreeView)form.Controls.Find("TrainingtreeView", true)[0];
+                Assert.Equal("2024", tree.Nodes[0].Text);
+                Assert.Equal("3-7", tree.Nodes[0].Nodes[0].Nodes[0].Text);
+                form.Close();
+            }
+            Assert.True(File.Exists(userFolder + "exports/run.act"));
+        }
+
         [Fact]
         public void Compare_MissingRecordKeyGivesNoPartialResult()
         {
@@ -146,6 +169,7 @@ namespace GH615_PC_Utility.Tests
 
             Assert.True(File.GetAttributes(file).HasFlag(FileAttributes.ReadOnly));
             Assert.Contains("<xs:schema", File.ReadAllText(file));
+            Assert.Equal(new[] { "/proc/run.act" }, OkToUnwritableTarget());
             DataSet act = new DataSet();
             act.ReadXml(file);
             Assert.Equal("Zenvato_GH505", act.DataSetName);
@@ -154,6 +178,52 @@ namespace GH615_PC_Utility.Tests
             Assert.Equal(new[] { "100", "101", "102" }, act.Tables[1].Rows.Cast<DataRow>().Select(r => r["Altitude"].ToString()));
             Assert.Equal("tblnote", act.Tables[2].TableName);
             Assert.Equal("Intervals", act.Tables[2].Rows[0][1]);
+        }
+
+        /// <summary>
+        /// Presses OK and names a file that cannot be written in the save dialog; returns the
+        /// messages shown, each cut to the file name it holds.
+        /// </summary>
+        private static List<string> OkToUnwritableTarget()
+        {
+            List<string> shown = new List<string>();
+            MessageBoxEx.TestAnswer = delegate (string text, string caption, MessageBoxButtons buttons)
+            {
+                shown.Add(text.Contains("/proc/run.act") ? "/proc/run.act" : text);
+                return DialogResult.OK;
+            };
+            using (frmActivity form = new frmActivity())
+            using (Timer dialog = new Timer())
+            {
+                form.Show();
+                dialog.Interval = 500;
+                dialog.Tick += delegate
+                {
+                    Form save = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
+                    if (save == null)
+                        return;
+                    dialog.Stop();
+                    ComboBox name = All(save).OfType<ComboBox>().First(c => c.Text.StartsWith(user));
+                    name.Text = "/proc/run.act";
+                    ((Button)save.AcceptButton).PerformClick();
+                };
+                dialog.Start();
+                ((Button)form.AcceptButton).PerformClick();
+                Assert.True(form.Visible);
+                form.Close();
+            }
+            MessageBoxEx.TestAnswer = null;
+            return shown;
+        }
+
+        private static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control inner in All(child))
+                    yield return inner;
+            }
         }
     }
 }

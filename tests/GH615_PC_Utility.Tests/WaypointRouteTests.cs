@@ -174,6 +174,32 @@ namespace GH615_PC_Utility.Tests
             }
         }
 
+        /// <summary>
+        /// A name typed into the new-route box, through its key filter, is the name handed back.
+        /// </summary>
+        [Fact]
+        public void RouteName_TypedNameIsHandedBack()
+        {
+            Model.LogIn("505", User);
+            using (frmRouteName form = new frmRouteName())
+            {
+                form.Shown += delegate
+                {
+                    TextBox box = (TextBox)form.Controls.Find("txtfile", true)[0];
+                    box.SelectAll();
+                    foreach (char key in "Hill 2")
+                    {
+                        Message m = Message.Create(box.Handle, 0x0102, (IntPtr)key, IntPtr.Zero);
+                        typeof(TextBox).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { m });
+                    }
+                    ((Button)form.AcceptButton).PerformClick();
+                };
+                Assert.Equal(DialogResult.OK, form.ShowDialog());
+                string name;
+                Assert.Equal("Hill2", form.routeNameSend(out name));
+            }
+        }
+
         private static int Int32At(byte[] b, int at, bool littleEndian)
         {
             if (littleEndian)
@@ -221,9 +247,10 @@ namespace GH615_PC_Utility.Tests
 
                 foreach (char key in "0123456789.\b")
                     Assert.False(Refused(grid, "Latitude", key), "latitude refused " + key);
-                foreach (char key in "aZe-, ")
+                foreach (char key in "aZe-, \u9AD8")
                     Assert.True(Refused(grid, "Longitude", key), "longitude accepted " + key);
                 Assert.True(Refused(grid, "Altitude", '.'));
+                Assert.True(Refused(grid, "Altitude", '\u9AD8'));
                 Assert.True(Refused(grid, "Icon Index", 'a'));
                 Assert.False(Refused(grid, "Location Name", 'a'));
 
