@@ -7,7 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.IO;
 using CodersLab.Windows.Controls;
-using WinGrapth;
+using ZedGraph;
 using System.Runtime.InteropServices;
 using DevComponents.DotNetBar;
 using DevComponents.Editors;
@@ -518,7 +518,7 @@ namespace GH615_PC_Utility
         /// <param name="PowerFlag"></param>
         /// <param name="SmoothFlag"></param>
         /// <param name="chg"></param>
-        public void CreateChart1(WinGrapth.WinGraphControl zgc, DataTable SelectedHeader, bool AltiFlag, bool SpeedFlag, bool HeartRateFlag, bool CadenceFlag, bool PowerFlag, bool PaceFlag, bool SmoothFlag, bool chg)
+        public void CreateChart1(ZedGraph.ZedGraphControl zgc, DataTable SelectedHeader, bool AltiFlag, bool SpeedFlag, bool HeartRateFlag, bool CadenceFlag, bool PowerFlag, bool PaceFlag, bool SmoothFlag, bool chg)
         {
             string delimter = ",";
             string replaceString = ".";
@@ -734,7 +734,7 @@ namespace GH615_PC_Utility
                 // Curve k is labelled with selectedboxes[k] and read from header row k. This
                 // relies on GetTrackAll returning headers in the same order as the keys. The
                 // 20-colour palette covers the 10-session limit.
-                myCurve = myPane.AddCurve(selectedboxes[k].ToString(), list, color[k], WinGrapth.SymbolType.None);
+                myCurve = myPane.AddCurve(selectedboxes[k].ToString(), list, color[k], ZedGraph.SymbolType.None);
 
                 myCurve.Line.Width = 1.6F;
                 myCurve.Line.Fill = new Fill(Color.Transparent, Color.Transparent, 90F);
@@ -1154,7 +1154,7 @@ namespace GH615_PC_Utility
             this.panelDockContainer1 = new DevComponents.DotNetBar.PanelDockContainer();
             this.tabAltitude = new DevComponents.DotNetBar.TabControl();
             this.tabControlPanel8 = new DevComponents.DotNetBar.TabControlPanel();
-            this.wgAltitude = new WinGrapth.WinGraphControl();
+            this.wgAltitude = new ZedGraph.ZedGraphControl();
             this.tabAlti = new DevComponents.DotNetBar.TabItem(this.components);
             this.tabControlPanel11 = new DevComponents.DotNetBar.TabControlPanel();
             this.dataGridViewX5 = new DevComponents.DotNetBar.Controls.DataGridViewX();
@@ -2182,7 +2182,7 @@ namespace GH615_PC_Utility
         private System.Windows.Forms.TextBox textBoxNotes;
         private DevComponents.DotNetBar.DockContainerItem dockContainerItem5;
         private DevComponents.DotNetBar.DockContainerItem dockContainerItem4;
-        private WinGrapth.WinGraphControl wgAltitude;
+        private ZedGraph.ZedGraphControl wgAltitude;
         private System.Windows.Forms.Label lblUnit;
         private CodersLab.Windows.Controls.TreeView TrainingtreeView;
         private DevComponents.DotNetBar.CheckBoxItem CurvePace;
