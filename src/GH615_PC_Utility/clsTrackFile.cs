@@ -584,8 +584,8 @@ namespace GH615_PC_Utility
                         // The summary is stored as one pipe-separated string in column 1 of the
                         // header row HeadNum. Readers split it by position, so the field order
                         // here is part of the format.
-                        dtTrackHead.Rows[HeadNum][1] = ((double)trainL->lTotalTime).ToString() + "|" +
-                            ((double)trainL->lTotalDistance).ToString() + "|" +
+                        dtTrackHead.Rows[HeadNum][1] = trainL->lTotalTime.ToString() + "|" +
+                            trainL->lTotalDistance.ToString() + "|" +
                             trainL->wCalory.ToString() + "|" +
                             trainL->wMaxSpeed.ToString() + "|" +
                             trainL->cMaxHeart.ToString() + "|" +
@@ -675,7 +675,7 @@ namespace GH615_PC_Utility
                     // This local tempTime hides the static field. Accrued time in this method
                     // always starts from zero for the packet.
                     double tempTime = 0;
-                    double range = 0;
+                    double maxSpeed = 0;
                     for (int j = 0; j < r; j++)
                     {
                         dr = dtTrackLap.NewRow();
@@ -693,12 +693,12 @@ namespace GH615_PC_Utility
                         dr[5] = ((dataBytes[12 + i] << 8) | (dataBytes[13 + i])).ToString();
 
                         dr[6] = ((dataBytes[14 + i] << 8) | (dataBytes[15 + i])).ToString();
-                        range = Convert.ToDouble(dr[6].ToString());
+                        maxSpeed = Convert.ToDouble(dr[6].ToString());
                         // Same two-range speed encoding as the track points. Above 10000: (v -
                         // 9000)/10; otherwise v/100.
-                        if (range > (10000))
-                            dr[6] = (range - 9000) / 10.0;
-                        else dr[6] = (range / 100);
+                        if (maxSpeed > (10000))
+                            dr[6] = (maxSpeed - 9000) / 10.0;
+                        else dr[6] = (maxSpeed / 100);
 
                         dr[7] = (dataBytes[16 + i]).ToString();
 
@@ -831,8 +831,8 @@ namespace GH615_PC_Utility
                             return;
                         DB_TRAIN* trainL = (DB_TRAIN*)(bPtr + add);
                         tempTime  = 0;
-                        dtTrackHead.Rows[HeadNum][1] = ((double)trainL->lTotalTime).ToString() + "|" +
-                            ((double)trainL->lTotalDistance).ToString() + "|" +
+                        dtTrackHead.Rows[HeadNum][1] = trainL->lTotalTime.ToString() + "|" +
+                            trainL->lTotalDistance.ToString() + "|" +
                             trainL->wCalory.ToString() + "|" +
                             trainL->wMaxSpeed.ToString() + "|" +
                             trainL->cMaxHeart.ToString() + "|" +
@@ -972,8 +972,8 @@ namespace GH615_PC_Utility
                         // This writes 3 into the cSport1 byte inside dataBytes before the summary
                         // string is built. The buffer itself is changed as well as the string.
                         trainL->cSport1 = 3;
-                        dtTrackHead.Rows[HeadNum][1] = ((double)trainL->lTotalTime).ToString() + "|" +
-                            ((double)trainL->lTotalDistance).ToString() + "|" +
+                        dtTrackHead.Rows[HeadNum][1] = trainL->lTotalTime.ToString() + "|" +
+                            trainL->lTotalDistance.ToString() + "|" +
                             trainL->wCalory.ToString() + "|" +
                             trainL->wMaxSpeed.ToString() + "|" +
                             trainL->cMaxHeart.ToString() + "|" +
@@ -1134,8 +1134,8 @@ namespace GH615_PC_Utility
                         trainL->sMinAlti = IPAddress.NetworkToHostOrder(trainL->sMinAlti);
                         trainL->sMaxAlti = IPAddress.NetworkToHostOrder(trainL->sMaxAlti);
 
-                        dtTrackHead.Rows[HeadNum][1] = ((double)trainL->lTotalTime).ToString() + "|" +
-                                                        ((double)trainL->lTotalDistance).ToString() + "|" +
+                        dtTrackHead.Rows[HeadNum][1] = trainL->lTotalTime.ToString() + "|" +
+                                                        trainL->lTotalDistance.ToString() + "|" +
                                                         trainL->wCalory.ToString() + "|" +
                                                         trainL->wMaxSpeed.ToString() + "|" +
                                                         trainL->cMaxHeart.ToString() + "|" +
@@ -1193,8 +1193,8 @@ namespace GH615_PC_Utility
                     // The first two fields are 32-bit big-endian. The next two and the last are
                     // 16-bit big-endian, and the two single bytes in between are taken as they
                     // are. The string is pipe-separated in this order.
-                    dr2[1] = (double)(dataBytes[6 + add] << 24 | dataBytes[7 + add] << 16 | dataBytes[8 + add] << 8 | dataBytes[9 + add]) + "|" +
-                             (double)(dataBytes[10 + add] << 24 | dataBytes[11 + add] << 16 | dataBytes[12 + add] << 8 | dataBytes[13 + add]) + "|" +
+                    dr2[1] = (dataBytes[6 + add] << 24 | dataBytes[7 + add] << 16 | dataBytes[8 + add] << 8 | dataBytes[9 + add]) + "|" +
+                             (dataBytes[10 + add] << 24 | dataBytes[11 + add] << 16 | dataBytes[12 + add] << 8 | dataBytes[13 + add]) + "|" +
                              (dataBytes[14 + add] << 8 | dataBytes[15 + add]) + "|" +
                              (dataBytes[16 + add] << 8 | dataBytes[17 + add]) + "|" +
                              dataBytes[18 + add] + "|" +
@@ -1615,8 +1615,8 @@ namespace GH615_PC_Utility
                             // This layout stores fields in network order. Each value is converted
                             // with NetworkToHostOrder, which does the same byte swap in both
                             // directions.
-                            Header->PTREC.wStartPt = IPAddress.NetworkToHostOrder(Convert.ToInt32(sLap));
-                            Header->LAPREC.wEndPt = IPAddress.NetworkToHostOrder(Convert.ToInt32(eLap - 1));
+                            Header->PTREC.wStartPt = IPAddress.NetworkToHostOrder(sLap);
+                            Header->LAPREC.wEndPt = IPAddress.NetworkToHostOrder(eLap - 1);
 
                             for (int m = sLap; m < eLap; m++)
                             {
@@ -2075,26 +2075,26 @@ namespace GH615_PC_Utility
 
         public  bool trackPointsUploadDB2(int sPoints, int ePoints, DateTime dtTrackName)
         {
-            int HeaderSize, LapSize;
+            int HeaderSize, PointSize;
 
             if (clsDB.divMorePoints)
             {
                 DB_TRAIN_HEDAER_Pack1 tLap = new DB_TRAIN_HEDAER_Pack1();
-                TrackPoint2_Pack1 Lap = new TrackPoint2_Pack1();
+                TrackPoint2_Pack1 point = new TrackPoint2_Pack1();
 
                 HeaderSize = Marshal.SizeOf(tLap);
-                LapSize = Marshal.SizeOf(Lap);
+                PointSize = Marshal.SizeOf(point);
             }
             else
             {
                 DB_TRAIN_HEDAER tLap = new DB_TRAIN_HEDAER();
-                TrackPoint Lap = new TrackPoint();
+                TrackPoint point = new TrackPoint();
 
                 HeaderSize = Marshal.SizeOf(tLap);
-                LapSize = Marshal.SizeOf(Lap);
+                PointSize = Marshal.SizeOf(point);
             }
 
-            int len = 1 + HeaderSize + (LapSize * (ePoints - sPoints));
+            int len = 1 + HeaderSize + (PointSize * (ePoints - sPoints));
 
             byte[] Track = new byte[len + 4];
             Track[0] = 0x02;
@@ -2114,8 +2114,8 @@ namespace GH615_PC_Utility
                             *Header = trainHeaderMore;                        
                             i = i + HeaderSize;
 
-                            Header->PTREC.wStartPt = IPAddress.NetworkToHostOrder(Convert.ToInt32(sPoints));
-                            Header->LAPREC.wEndPt = IPAddress.NetworkToHostOrder(Convert.ToInt32(ePoints - 1));
+                            Header->PTREC.wStartPt = IPAddress.NetworkToHostOrder(sPoints);
+                            Header->LAPREC.wEndPt = IPAddress.NetworkToHostOrder(ePoints - 1);
 
                             for (int m = sPoints; m < ePoints; m++)
                             {
@@ -2142,7 +2142,7 @@ namespace GH615_PC_Utility
                                 Point->wPwrCadence = IPAddress.NetworkToHostOrder(Convert.ToInt16(dtTrackFile.Rows[m]["PwrCadence"]));
                                 Point->wPower = IPAddress.NetworkToHostOrder(Convert.ToInt16(dtTrackFile.Rows[m]["Power"]));
 
-                                i = i + LapSize;
+                                i = i + PointSize;
                             }
                         }
                     }
@@ -2161,8 +2161,8 @@ namespace GH615_PC_Utility
                             for (int m = sPoints; m < ePoints; m++)
                             {
                                 TrackPoint* Point = (TrackPoint*)(bPtr + i);
-                                Point->lLatitude = Convert.ToInt32(getLatLon(dtTrackFile.Rows[m]["Latitude"].ToString(), 1));
-                                Point->lLongitude = Convert.ToInt32(getLatLon(dtTrackFile.Rows[m]["Longitude"].ToString(), 2));
+                                Point->lLatitude = getLatLon(dtTrackFile.Rows[m]["Latitude"].ToString(), 1);
+                                Point->lLongitude = getLatLon(dtTrackFile.Rows[m]["Longitude"].ToString(), 2);
 
                                 
                                 if (sysGerman == false)
@@ -2173,12 +2173,12 @@ namespace GH615_PC_Utility
                                 Point->wSpeed = Convert.ToUInt16(getSpeed(dtTrackFile.Rows[m]["Speed"].ToString()));
                                 Point->cHeartRate = Convert.ToByte(dtTrackFile.Rows[m][5]);
 
-                                Point->wIntervaltime = Convert.ToInt32(GetInterval(dtTrackFile.Rows[m][6].ToString()));
+                                Point->wIntervaltime = GetInterval(dtTrackFile.Rows[m][6].ToString());
                                 Point->wCadence = Convert.ToInt16(dtTrackFile.Rows[m]["Cadence"]);
                                 Point->wPwrCadence = Convert.ToInt16(dtTrackFile.Rows[m]["PwrCadence"]);
                                 Point->wPower = Convert.ToInt16(dtTrackFile.Rows[m]["Power"]);
 
-                                i = i + LapSize;
+                                i = i + PointSize;
                             }
                         }
                     }
@@ -2228,8 +2228,8 @@ namespace GH615_PC_Utility
                         for (int m = sPoints; m < ePoints; m++)
                         {
                             TrackPoint2* Point = (TrackPoint2*)(bPtr + i);
-                            Point->lLatitude = Convert.ToInt32(getLatLon(dtTrackFile.Rows[m]["Latitude"].ToString(), 1));
-                            Point->lLongitude = Convert.ToInt32(getLatLon(dtTrackFile.Rows[m]["Longitude"].ToString(), 2));
+                            Point->lLatitude = getLatLon(dtTrackFile.Rows[m]["Latitude"].ToString(), 1);
+                            Point->lLongitude = getLatLon(dtTrackFile.Rows[m]["Longitude"].ToString(), 2);
 
                             if (sysGerman == false)
                                 Point->nAltitude = Convert.ToInt16(dtTrackFile.Rows[m]["Altitude"].ToString().Split('.')[0]);
@@ -2239,7 +2239,7 @@ namespace GH615_PC_Utility
                             Point->wSpeed = Convert.ToUInt32(getSpeed(dtTrackFile.Rows[m]["Speed"].ToString()));
                             Point->cHeartRate = Convert.ToByte(dtTrackFile.Rows[m][5]);
 
-                            Point->wIntervaltime = Convert.ToInt32(GetInterval(dtTrackFile.Rows[m][6].ToString()));
+                            Point->wIntervaltime = GetInterval(dtTrackFile.Rows[m][6].ToString());
                             Point->wCadence = Convert.ToInt16(dtTrackFile.Rows[m]["Cadence"]);
                             Point->wPwrCadence = Convert.ToInt16(dtTrackFile.Rows[m]["PwrCadence"]);
                             Point->wPower = Convert.ToInt16(dtTrackFile.Rows[m]["Power"]);
@@ -2499,13 +2499,12 @@ namespace GH615_PC_Utility
 
         #endregion
 
-        public bool RouteUpload(int i, string RN)
+        public bool RouteUpload(int pointCount, string routeName)
         {
             int add = 4;
             int FileSize;
 
             GH505.clsBackend backend = new GH505.clsBackend();
-            string name = RN;
             byte[] bytes;
 
 
@@ -2514,7 +2513,7 @@ namespace GH615_PC_Utility
                 // The route packet holds a 20-byte header with the name and point count, 8 bytes
                 // per point, and one trailing byte. Example: 5 points → 61, and the array holds 65
                 // bytes.
-                FileSize = (20 + (i * 8) + 1);
+                FileSize = (20 + (pointCount * 8) + 1);
                 bytes = new byte[FileSize + 4];
                 bytes[0] = 0x02;
                 clsSendData.IntToBytes(FileSize, out bytes[1], out bytes[2]);
@@ -2522,15 +2521,15 @@ namespace GH615_PC_Utility
 
                 // The name bytes are copied from offset 4 with no length limit. Names longer than
                 // the 16-byte field run into the point count byte and beyond.
-                byte[] rName = clsSendData.StrToByteArray(name);
+                byte[] rName = clsSendData.StrToByteArray(routeName);
                 for(int p=0;p<rName.Length;p++)
                     bytes[p + add] = rName[p];
 
-                // The point count is a single byte, so i must be in 0–255.
-                bytes[16 + add] = (byte)i;
+                // The point count is a single byte, so pointCount must be in 0–255.
+                bytes[16 + add] = (byte)pointCount;
 
                 add = 24;
-                for (int j = 0; j < i; j++)
+                for (int j = 0; j < pointCount; j++)
                 {
                     // In this branch the four output bytes are stored in reverse order compared
                     // with the 625XT branch below.
@@ -2548,20 +2547,20 @@ namespace GH615_PC_Utility
             {
                 // The 625XT route header is 16 bytes, with the point count at offset 19 and points
                 // from offset 20.
-                FileSize = (16 + (i * 8) + 1);
+                FileSize = (16 + (pointCount * 8) + 1);
                 bytes = new byte[FileSize + 4];
                 bytes[0] = 0x02;
                 clsSendData.IntToBytes(FileSize, out bytes[1], out bytes[2]);
                 bytes[3] = 0x93;
 
-                byte[] rName = clsSendData.StrToByteArray(name);
+                byte[] rName = clsSendData.StrToByteArray(routeName);
                 for (int p = 0; p < rName.Length; p++)
                     bytes[p + add] = rName[p];
 
-                bytes[15 + add] = (byte)i;
+                bytes[15 + add] = (byte)pointCount;
 
                 add = 20;
-                for (int j = 0; j < i; j++)
+                for (int j = 0; j < pointCount; j++)
                 {
                     clsSendData.IntToBytes(Convert.ToInt32(dtRoute.Rows[j][1]), out bytes[add], out bytes[1 + add], out bytes[2 + add], out bytes[3 + add]);
                     clsSendData.IntToBytes(Convert.ToInt32(dtRoute.Rows[j][2]), out bytes[4 + add], out bytes[5 + add], out bytes[6 + add], out bytes[7 + add]);
@@ -2839,26 +2838,26 @@ namespace GH615_PC_Utility
             // 6356.91 km × 1000, giving metres. Example: 0.01° → 1.745e-4 rad → about 1109.5 m.
             if (lng1 == lng2)
             {
-                double r = (Math.Abs((double)(lat2 - lat1)) * Math.PI / 180.0);
+                double r = (Math.Abs(lat2 - lat1) * Math.PI / 180.0);
                 distance = (6356.91 * r * 1000);
             }
             else
             {
-                x = (double)lat1 * Math.PI / 180.0;
+                x = lat1 * Math.PI / 180.0;
 
                 // Same latitude means an east–west leg along a parallel. Its length shrinks with
                 // cos(latitude), so at 60° the result is half the equatorial value.
                 if (lat1 == lat2)
                 {
 
-                    double r = (Math.Abs((double)(lng2 - lng1)) * Math.PI / 180.0);
+                    double r = (Math.Abs(lng2 - lng1) * Math.PI / 180.0);
                     distance = (6378.39 * Math.Cos(x) * r * 1000);
                 }
                 else
                 {
                     // a is the mean latitude in radians: (lat1 + lat2)/2 converted with π/180,
                     // written as π/360.
-                    double a = (double)(lat1 + lat2) * Math.PI / (360.0);
+                    double a = (lat1 + lat2) * Math.PI / (360.0);
                     double e2 = 0.013343945321908997;
 
                     // w, M and N are built from x, the latitude of the first point only, not the
@@ -2869,8 +2868,8 @@ namespace GH615_PC_Utility
 
                     // The degree differences are scaled through the constants shown and divided by
                     // expressions in M and N. The two legs are then combined with Pythagoras.
-                    double DLatitude = (double)(lat2 - lat1) * 3.6E7 / (2.062648062E9 / M);
-                    double DLongitude = (double)(lng2 - lng1) * 3.6E7 * Math.Cos(a) / (2.062648062E9 / N);
+                    double DLatitude = (lat2 - lat1) * 3.6E7 / (2.062648062E9 / M);
+                    double DLongitude = (lng2 - lng1) * 3.6E7 * Math.Cos(a) / (2.062648062E9 / N);
 
                     distance = Math.Sqrt(DLatitude * DLatitude + DLongitude * DLongitude);
                 }
@@ -2901,12 +2900,9 @@ namespace GH615_PC_Utility
 
         private double GPS_Distance(double lng1, double lat1, double lng2, double lat2)
         {
-            double R = aCoef;
-
             // Spherical law of cosines, scaled by aCoef. Rounding can push the Acos argument
             // slightly above 1 for identical or very close points, and Math.Acos then returns NaN.
-            double Distance = R * Math.Acos(Math.Sin(Rad(lat1)) * Math.Sin(Rad(lat2)) + Math.Cos(Rad(lat1)) * Math.Cos(Rad(lat2)) * Math.Cos(Rad(lng1 - lng2)));
-            return Distance;
+            return aCoef * Math.Acos(Math.Sin(Rad(lat1)) * Math.Sin(Rad(lat2)) + Math.Cos(Rad(lat1)) * Math.Cos(Rad(lat2)) * Math.Cos(Rad(lng1 - lng2)));
         }
 
         #endregion
