@@ -359,7 +359,7 @@ namespace GH615_PC_Utility
                 }
 
                 bool _isFinish = false;
-                bool _d = clsCheckSum.IsValidTrain(out _isFinish);
+                bool _isValid = clsCheckSum.IsValidTrain(out _isFinish);
                 // IsValidTrain signals a communication failure by setting strMode to "fail", so
                 // strMode is checked here rather than its return value.
                 if (clsTrackFile.strMode == "fail")
@@ -375,7 +375,7 @@ namespace GH615_PC_Utility
                 // finish.
                 while (!_isFinish)
                 {
-                    if (_d)
+                    if (_isValid)
                     {
                         proc += 1;
                         track.trackLapFileParse2(ti, x);
@@ -404,7 +404,7 @@ namespace GH615_PC_Utility
                         }
                     }
 
-                    _d = clsCheckSum.IsValidTrain(out _isFinish);
+                    _isValid = clsCheckSum.IsValidTrain(out _isFinish);
                 }
                 // A record is saved only if no failure occurred, so a partly received record is
                 // never written.
@@ -472,7 +472,7 @@ namespace GH615_PC_Utility
                 }
 
                 bool _isFinish = false;
-                bool _d = clsCheckSum.IsValidTrain(out _isFinish);
+                bool _isValid = clsCheckSum.IsValidTrain(out _isFinish);
                 if (clsTrackFile.strMode == "fail")
                 {
                     MessageBoxEx.Show(clsDB.rm.GetString("msgclsBackend"), clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -483,7 +483,7 @@ namespace GH615_PC_Utility
                 }
                 while (!_isFinish)
                 {
-                    if (_d)
+                    if (_isValid)
                     {
                         proc += 1;
                         track.trackLapFileParse(ti, x);
@@ -509,7 +509,7 @@ namespace GH615_PC_Utility
                         }
                     }
 
-                    _d = clsCheckSum.IsValidTrain(out _isFinish);
+                    _isValid = clsCheckSum.IsValidTrain(out _isFinish);
                 }
                 if (!closeform)
                 {
@@ -574,7 +574,7 @@ namespace GH615_PC_Utility
                 }
 
                 bool _isFinish = false;
-                bool _d = clsCheckSum.IsValidTrain(out _isFinish);
+                bool _isValid = clsCheckSum.IsValidTrain(out _isFinish);
                 if (clsTrackFile.strMode == "fail")
                 {
                     MessageBoxEx.Show(clsDB.rm.GetString("msgclsBackend"), clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -585,7 +585,7 @@ namespace GH615_PC_Utility
                 }
                 while (!_isFinish)
                 {
-                    if (_d)
+                    if (_isValid)
                     {
                         proc += 1;
                         // isFirst is true only for the first packet of each record and is reset
@@ -613,7 +613,7 @@ namespace GH615_PC_Utility
                         }
                     }
 
-                    _d = clsCheckSum.IsValidTrain(out _isFinish);
+                    _isValid = clsCheckSum.IsValidTrain(out _isFinish);
                 }
                 if (!closeform)
                 {
@@ -677,7 +677,7 @@ namespace GH615_PC_Utility
                 }
 
                 bool _isFinish = false;
-                bool _d = clsCheckSum.IsValidTrain(out _isFinish);
+                bool _isValid = clsCheckSum.IsValidTrain(out _isFinish);
                 if (clsTrackFile.strMode == "fail")
                 {
                     MessageBoxEx.Show(clsDB.rm.GetString("msgclsBackend"), clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -688,7 +688,7 @@ namespace GH615_PC_Utility
                 }
                 while (!_isFinish)
                 {
-                    if (_d)
+                    if (_isValid)
                     {
                         proc += 1;
                         track.trackLapFileParse3(ti, x);
@@ -714,7 +714,7 @@ namespace GH615_PC_Utility
                         }
                     }
 
-                    _d = clsCheckSum.IsValidTrain(out _isFinish);
+                    _isValid = clsCheckSum.IsValidTrain(out _isFinish);
                 }
                 if (!closeform)
                 {
@@ -740,8 +740,6 @@ namespace GH615_PC_Utility
         /// </summary>
         public void sendTrackFile()
         {
-            clsBackend clsBK = new clsBackend();
-            clsTrackFile track = new clsTrackFile();
             int totalLap, totalPoint, g, l;
             int maxPointTrans;
 
@@ -1784,7 +1782,7 @@ namespace GH615_PC_Utility
                 progressBarX1.Text = ((progressBarX1.Value * 100) / progressBarX1.Maximum).ToString() + "%";
                 // The first port that answers wins. strMode becomes "AutoCheckOK" so the caller
                 // can tell that detection succeeded.
-                if (clsK.testPort(str[i].ToString(), br))
+                if (clsK.testPort(str[i], br))
                 {
                     proclbl.Text = clsDB.rm.GetString("msgProclblAuto") + " " + (str[i].ToUpper());//reader port name: 
                     clsTrackFile.strMode = "AutoCheckOK";
@@ -1894,12 +1892,12 @@ namespace GH615_PC_Utility
         /// </summary>
         private void saveTrackInDB()
         {
-            int idx = saveTrackData();
-            if (idx == 1)
+            int result = saveTrackData();
+            if (result == 1)
             {
                 this.DialogResult = DialogResult.OK;
             }
-            else if (idx == 2)
+            else if (result == 2)
             {
                 this.DialogResult = DialogResult.No;
             }
