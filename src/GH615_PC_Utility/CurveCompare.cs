@@ -34,7 +34,7 @@ namespace GH615_PC_Utility
         private double totalTime = 0;
         private double maxSpeed = 0;
         private System.Data.DataTable ChartData;
-        private DataTable temp1 = new DataTable();
+        private DataTable selectedHeaders = new DataTable();
         /// <summary>
         /// Field order and types must match the native TVITEM, because it is passed by reference to
         /// SendMessage. Only mask, hItem, state and stateMask are filled.
@@ -228,11 +228,11 @@ namespace GH615_PC_Utility
             }
             // Year, month and day nodes lose their check-box image, so only session nodes (level
             // 3) look tickable.
-            if (!CurveCompare.HasParent(e.Node)) TreeNode_SetStateImageIndex(e.Node, 0);
+            if (!CurveCompare.IsSessionNode(e.Node)) TreeNode_SetStateImageIndex(e.Node, 0);
             e.DrawDefault = true;
         }
 
-        private static bool HasParent(TreeNode node)
+        private static bool IsSessionNode(TreeNode node)
         {
             // Level 0 is year, 1 month, 2 day, 3 session. Only session nodes return true.
             if (node.Level == 3) return true; else return false;
@@ -242,14 +242,13 @@ namespace GH615_PC_Utility
         #region "find and display all files recursing down a directory tree"
         private int DisplayWholeFile(string sDir)
         {        
-            NEWclsDB Trackdb = new NEWclsDB();
             // do a try/catch in case permissions are off
             try
             {
                 int i = 0;
                 int dateCount = 0;    // 記錄前來資料數目
-                int Count1 = 0;
-                string year, date, activity;
+                int monthIndex = 0;
+                string year, date, month;
                 string[] dayOnly;
                 string sDir_temp;
 
@@ -299,17 +298,17 @@ namespace GH615_PC_Utility
                                     date = timeList[j].ToString("M-d");
                                     // Month nodes are keyed by the full month name in the current
                                     // culture.
-                                    activity = GetMonthName(timeList[j].Month, false);
-                                    if (!TrainingtreeView.Nodes[dateCount].Nodes.ContainsKey(activity))
-                                        TrainingtreeView.Nodes[dateCount].Nodes.Add(activity, activity);
-                                    Count1 = TrainingtreeView.Nodes[dateCount].Nodes.IndexOfKey(activity);
-                                    if (!TrainingtreeView.Nodes[dateCount].Nodes[Count1].Nodes.ContainsKey(date))
+                                    month = GetMonthName(timeList[j].Month, false);
+                                    if (!TrainingtreeView.Nodes[dateCount].Nodes.ContainsKey(month))
+                                        TrainingtreeView.Nodes[dateCount].Nodes.Add(month, month);
+                                    monthIndex = TrainingtreeView.Nodes[dateCount].Nodes.IndexOfKey(month);
+                                    if (!TrainingtreeView.Nodes[dateCount].Nodes[monthIndex].Nodes.ContainsKey(date))
                                     {
-                                        TrainingtreeView.Nodes[dateCount].Nodes[Count1].Nodes.Add(date, date);
-                                        i = TrainingtreeView.Nodes[dateCount].Nodes[Count1].Nodes.IndexOfKey(date);
+                                        TrainingtreeView.Nodes[dateCount].Nodes[monthIndex].Nodes.Add(date, date);
+                                        i = TrainingtreeView.Nodes[dateCount].Nodes[monthIndex].Nodes.IndexOfKey(date);
                                         // A placeholder child gives the day node an expand glyph.
                                         // The sessions are loaded on first expand.
-                                        TrainingtreeView.Nodes[dateCount].Nodes[Count1].Nodes[i].Nodes.Add("Empty", "");
+                                        TrainingtreeView.Nodes[dateCount].Nodes[monthIndex].Nodes[i].Nodes.Add("Empty", "");
                                     }
                                 }
                             }
@@ -544,8 +543,8 @@ namespace GH615_PC_Utility
             double YValue = 0;
             double Max = 0;
             double Min = 0;
-            double x_MIN = 0;
-            double loop = 1;
+            double xTotal = 0;
+            double xDivisor = 1;
             int point_pos = 0;
             int sum_point = 0;
             totalTime = 0;
@@ -555,8 +554,8 @@ namespace GH615_PC_Utility
                 double x1 = 0;
                 double dist = 0;
                 // First pass: find the longest selected session, in seconds or in distance units.
-                // Its length picks the X-axis unit and the divisor in loop. totalTime only grows,
-                // so loop can only grow too.
+                // Its length picks the X-axis unit and the divisor xDivisor. totalTime only grows,
+                // so xDivisor can only grow too.
                 sum_point = sum_point + Convert.ToInt32(SelectedHeader.Rows[z1][9]);
                 if (CurveDatumSelect.SelectedIndex == 0)
                 {
@@ -564,18 +563,18 @@ namespace GH615_PC_Utility
                         x1 += Convert.ToDouble(ChartData.Rows[i]["Interval Time"]);
                     if (x1 > totalTime)
                     {
-                        // Under 600 s the axis shows seconds, up to 18000 s minutes (loop 60),
-                        // beyond that hours (loop 3600).
+                        // Under 600 s the axis shows seconds, up to 18000 s minutes (xDivisor 60),
+                        // beyond that hours (xDivisor 3600).
                         if (x1 < 600)
                             myPane.XAxis.Title.Text = clsDB.rm.GetString("MDIlblTime.Text") + " (" + clsDB.rm.GetString("MDIlblSeconds") + ")";
                         else if (x1 <= 18000)
                         {
-                            loop = 60;
+                            xDivisor = 60;
                             myPane.XAxis.Title.Text = clsDB.rm.GetString("MDIlblTime.Text") + " (" + clsDB.rm.GetString("MDIlblMinute") + ")";
                         }
                         else
                         {
-                            loop = 3600;
+                            xDivisor = 3600;
                             myPane.XAxis.Title.Text = clsDB.rm.GetString("MDIlblTime.Text") + " (" + clsDB.rm.GetString("MDIlblHour") + ")";
                         }
                         totalTime = x1;
@@ -593,19 +592,19 @@ namespace GH615_PC_Utility
                         if (lblUnit.Text == "Nautical")
                         {
                             myPane.XAxis.Title.Text = clsDB.rm.GetString("Dist.NM");
-                            loop = 1;
+                            xDivisor = 1;
                         }
                         else if (lblUnit.Text == "Statute")
                         {
                             if (dist < 5280)
                             {
                                 myPane.XAxis.Title.Text = clsDB.rm.GetString("MDIlblDist.Text") + clsDB.rm.GetString("Sscale.Text");
-                                loop = 1;
+                                xDivisor = 1;
                             }
                             else
                             {
                                 myPane.XAxis.Title.Text = clsDB.rm.GetString("Dist.M");
-                                loop = 5280;
+                                xDivisor = 5280;
                             }
                         }
                         else
@@ -613,12 +612,12 @@ namespace GH615_PC_Utility
                             if (dist < 1000)
                             {
                                 myPane.XAxis.Title.Text = clsDB.rm.GetString("MDIlblDist.Text") + clsDB.rm.GetString("Mscale.Text");
-                                loop = 1;
+                                xDivisor = 1;
                             }
                             else
                             {
                                 myPane.XAxis.Title.Text = clsDB.rm.GetString("Info_Dist");
-                                loop = 1000;
+                                xDivisor = 1000;
                             }
                         }
                         totalTime = dist;
@@ -673,11 +672,11 @@ namespace GH615_PC_Utility
                     sMaxSpd = clsDB.rm.GetString("Info_MaxSpeed");
                 }
 
-                double equals_speed = 0;
-                double pre_speed = 0;
+                double prevPointX = 0;
+                double pointX = 0;
 
                 //計算大時間的時間
-                x_MIN = 0;
+                xTotal = 0;
 
                 #region 產生PointPairList
 
@@ -686,13 +685,13 @@ namespace GH615_PC_Utility
                 for (int j = point_pos; j < sum_point; j++)
                 {
                     if (CurveDatumSelect.SelectedIndex == 0)
-                        x_MIN += Convert.ToDouble(ChartData.Rows[j]["Interval Time"]);
+                        xTotal += Convert.ToDouble(ChartData.Rows[j]["Interval Time"]);
                     else
-                        x_MIN += Convert.ToDouble(ChartData.Rows[j]["Distance"]);
-                    equals_speed = pre_speed;
-                    // x in axis units, rounded to two decimals. Example: 90 s with loop 60 gives
+                        xTotal += Convert.ToDouble(ChartData.Rows[j]["Distance"]);
+                    prevPointX = pointX;
+                    // x in axis units, rounded to two decimals. Example: 90 s with xDivisor 60 gives
                     // 1.5.
-                    pre_speed = Convert.ToDouble(string.Format("{0:N2}", x_MIN / loop));
+                    pointX = Convert.ToDouble(string.Format("{0:N2}", xTotal / xDivisor));
                     if (SmoothFlag == false)
                     {
                         if (CurvePace.Checked && index == 4)
@@ -703,22 +702,22 @@ namespace GH615_PC_Utility
                     // A point is added only when the rounded x changes from the previous one.
                     // Points that round to the same x are dropped, except while the previous x is
                     // still 0.
-                    if ((equals_speed == 0 || equals_speed != pre_speed))
+                    if ((prevPointX == 0 || prevPointX != pointX))
                     {
                         string str_add;
                         if (PaceFlag == true)
                         {
                             // Pace minutes are shown as mm:ss. Example: 5.5 gives "05:30".
                             TimeSpan pace_toTime = TimeSpan.FromMinutes(YValue);
-                            str_add = pre_speed.ToString() + ", " +
+                            str_add = pointX.ToString() + ", " +
                                 pace_toTime.Minutes.ToString("D2") + ":" +
                                 pace_toTime.Seconds.ToString("D2");
                         }
                         else
                         {
-                            str_add = pre_speed.ToString() + "," + Convert.ToString(Math.Round(YValue, 2));
+                            str_add = pointX.ToString() + "," + Convert.ToString(Math.Round(YValue, 2));
                         }
-                        list.Add(pre_speed, Math.Round(YValue, 2), str_add);
+                        list.Add(pointX, Math.Round(YValue, 2), str_add);
                     }
                     if (YValue > Max)
                         Max = YValue;
@@ -746,9 +745,9 @@ namespace GH615_PC_Utility
                 if (!chg || CheckCount != pass)
                 {
                     myPane.XAxis.Scale.Min = 0;
-                    // 2% margin past the longest session. Example: 3600 s with loop 60 gives a
+                    // 2% margin past the longest session. Example: 3600 s with xDivisor 60 gives a
                     // maximum of 61.2.
-                    myPane.XAxis.Scale.Max = totalTime / loop + ((totalTime / loop) * 2 / 100);
+                    myPane.XAxis.Scale.Max = totalTime / xDivisor + ((totalTime / xDivisor) * 2 / 100);
                 }
 
                 if (SpeedFlag)
@@ -825,9 +824,9 @@ namespace GH615_PC_Utility
             wgAltitude.GraphPane = null;
             wgAltitude.GraphPane = new GraphPane();
             bool Flag = false;
-            // temp1 comes from the last successful tick. If none happened yet, CreateChart1
+            // selectedHeaders comes from the last successful tick. If none happened yet, CreateChart1
             // returns because ChartData is null.
-            this.CreateChart1(this.wgAltitude, temp1, this.CurveAlti.Checked, this.CurveSpd.Checked, this.CurveHR.Checked, this.CurveRPM.Checked, this.CurvePower.Checked, this.CurvePace.Checked, this.CurveSmooth.Checked, Flag);
+            this.CreateChart1(this.wgAltitude, selectedHeaders, this.CurveAlti.Checked, this.CurveSpd.Checked, this.CurveHR.Checked, this.CurveRPM.Checked, this.CurvePower.Checked, this.CurvePace.Checked, this.CurveSmooth.Checked, Flag);
             wgAltitude.Size = this.tabControlPanel8.Size;
         }
 
@@ -864,7 +863,7 @@ namespace GH615_PC_Utility
                 Flag = false;
 
             }
-            this.CreateChart1(this.wgAltitude, temp1, this.CurveAlti.Checked, this.CurveSpd.Checked, this.CurveHR.Checked, this.CurveRPM.Checked, this.CurvePower.Checked, this.CurvePace.Checked, this.CurveSmooth.Checked, Flag);
+            this.CreateChart1(this.wgAltitude, selectedHeaders, this.CurveAlti.Checked, this.CurveSpd.Checked, this.CurveHR.Checked, this.CurveRPM.Checked, this.CurvePower.Checked, this.CurvePace.Checked, this.CurveSmooth.Checked, Flag);
             wgAltitude.Size = this.tabControlPanel8.Size;
             
         }
@@ -942,10 +941,9 @@ namespace GH615_PC_Utility
                     }
                     if (Trackdb.GetTrackAll(date, out dsTable) > 0)
                     {
-                        // temp1 keeps the header rows of the current selection. Curve-type, base
+                        // selectedHeaders keeps the header rows of the current selection. Curve-type, base
                         // and smoothing changes redraw from it without querying again.
-                        temp1 = new DataTable();
-                        temp1 = dsTable.Tables[0].Copy();
+                        selectedHeaders = dsTable.Tables[0].Copy();
 
                         trackTable = dsTable.Tables[2];
                         int FixSum = 0;
@@ -1060,7 +1058,7 @@ namespace GH615_PC_Utility
                         ChartData = trackTable.Copy();
                         trackTable.Dispose();
 
-                        this.CreateChart1(this.wgAltitude, temp1, CurveAlti.Checked, CurveSpd.Checked, CurveHR.Checked, CurveRPM.Checked, CurvePower.Checked, CurvePace.Checked, CurveSmooth.Checked, false);
+                        this.CreateChart1(this.wgAltitude, selectedHeaders, CurveAlti.Checked, CurveSpd.Checked, CurveHR.Checked, CurveRPM.Checked, CurvePower.Checked, CurvePace.Checked, CurveSmooth.Checked, false);
 
                         wgAltitude.Size = this.tabControlPanel8.Size;
                     }
