@@ -129,7 +129,6 @@ namespace GH615_PC_Utility
             // The DataSet name carries the device suffix and becomes the XML root element. The
             // first set flag wins, and _GB580 is the default when no flag is set.
             DataSet dsActivity = new DataSet("Zenvato" + Type);
-            string strGH615Mode = clsTrackFile.strMode.Split(new char[] { ':' })[0];
 
             // The tables are copied because a DataTable can belong to only one DataSet. The
             // resulting order, 0 details, 1 activity, 2 notes, is relied on by the index-based

@@ -32,7 +32,7 @@ namespace GH615_PC_Utility
             SetUICulture();
             // The default name always contains digits and no quotes, so it passes the OK check
             // unchanged. MaxLength limits only typed input, so this longer string is kept whole.
-            txtfile.Text = System.DateTime.Now.ToLocalTime().ToString("yyyy-M-d,HH:mm:ss");
+            txtfile.Text = System.DateTime.Now.ToString("yyyy-M-d,HH:mm:ss");
         }
 
         public void SetUICulture()
@@ -106,7 +106,7 @@ namespace GH615_PC_Utility
             // Only ASCII letters, digits and backspace (char 8) reach the text box. Every other
             // key is swallowed.
             if ((e.KeyChar >= 'a' && e.KeyChar <= 'z') || (e.KeyChar >= 'A' && e.KeyChar <= 'Z') ||
-                 (e.KeyChar >= '0' && e.KeyChar <= '9') || (e.KeyChar == Convert.ToChar(8)))
+                 (e.KeyChar >= '0' && e.KeyChar <= '9') || (e.KeyChar == Convert.ToChar(Keys.Back)))
                 e.Handled = false;
             else
                 e.Handled = true;

@@ -63,7 +63,7 @@ namespace GH615_PC_Utility
             this.NotebtnOk.Size = new System.Drawing.Size(67, 25);
             this.NotebtnOk.TabIndex = 2;
             this.NotebtnOk.Text = "&OK";
-            this.NotebtnOk.Click += new System.EventHandler(this.ActbtnOk_Click);
+            this.NotebtnOk.Click += new System.EventHandler(this.NotebtnOk_Click);
             // NotebtnCancel
             this.NotebtnCancel.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
             this.NotebtnCancel.Location = new System.Drawing.Point(178, 111);
@@ -147,7 +147,7 @@ namespace GH615_PC_Utility
             this.Name = "frmTrainingNote";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Training Note";
-            this.Load += new System.EventHandler(this.frmActivity_Load);
+            this.Load += new System.EventHandler(this.frmTrainingNote_Load);
             this.TrackNote1.ResumeLayout(false);
             this.panelNote.ResumeLayout(false);
             this.ResumeLayout(false);
@@ -187,25 +187,25 @@ namespace GH615_PC_Utility
             }
         }
 
-        private void frmActivity_Load(object sender, EventArgs e)
+        private void frmTrainingNote_Load(object sender, EventArgs e)
         {
             txtTrackName1.Text = TrainingName.ToString();
             txtNote1.Text = TrainingNote.Trim();
         }
 
         #region Events
-        private void ActbtnOk_Click(object sender, EventArgs e)
+        private void NotebtnOk_Click(object sender, EventArgs e)
         {
-            string x1 = TrainingName.Split(',')[0].Substring(2).Replace("-", "");
-            string x2 = TrainingName.Split(',')[1].Replace(":", "");
-            string y = x1 + x2;            
-            string x = "";
+            string datePart = TrainingName.Split(',')[0].Substring(2).Replace("-", "");
+            string timePart = TrainingName.Split(',')[1].Replace(":", "");
+            string fileName = datePart + timePart;            
+            string folder = "";
             if (clsDB.divLgnName625 == false)
-                x = AppDomain.CurrentDomain.BaseDirectory + @"Data\" + clsDB.uName + @"\" + TrainingName.Split('-')[0] + @"\" + TrainingName.Remove(0, 5).Split(',')[0];
+                folder = AppDomain.CurrentDomain.BaseDirectory + @"Data\" + clsDB.uName + @"\" + TrainingName.Split('-')[0] + @"\" + TrainingName.Remove(0, 5).Split(',')[0];
             else
-                x = AppDomain.CurrentDomain.BaseDirectory + @"Data\" + clsDB.uName + @"\GH625\" + TrainingName.Split('-')[0] + @"\" + TrainingName.Remove(0, 5).Split(',')[0];
+                folder = AppDomain.CurrentDomain.BaseDirectory + @"Data\" + clsDB.uName + @"\GH625\" + TrainingName.Split('-')[0] + @"\" + TrainingName.Remove(0, 5).Split(',')[0];
 
-            if (Save(x, y))
+            if (Save(folder, fileName))
             {
                 TrainingNote = "   " + txtNote1.Text.Trim();
                 this.DialogResult = DialogResult.OK;
