@@ -89,12 +89,12 @@ namespace GH615_PC_Utility
                     // the last of them is the port number, e.g. "/dev/ttyS1a2" gives 2.
                     for (int k = 0; k < portNameArr[i].Length; k++)
                     {
-                        int ascii = Convert.ToChar(portNameArr[i][k]);
+                        int ascii = portNameArr[i][k];
                         if (ascii < '0' || ascii > '9')
                         {
                             portNameArr[i] =
                                 portNameArr[i].Replace(Convert.ToChar(ascii),
-                                                       Convert.ToChar(' '));
+                                                       ' ');
                         }
                     }
                     string[] numbers = portNameArr[i].Trim().Split(' ');
@@ -152,7 +152,7 @@ namespace GH615_PC_Utility
         /// <summary>
         /// Save selected Serial port
         /// </summary>
-        private void ActbtnOk_Click(object sender, EventArgs e)
+        private void manConOk_Click(object sender, EventArgs e)
         {
             if (cboPortName.SelectedItem != null)
             {
@@ -244,7 +244,7 @@ namespace GH615_PC_Utility
             manConOk.Size = new Size(67, 25);
             manConOk.TabIndex = 48;
             manConOk.Text = "&OK";
-            manConOk.Click += new EventHandler(ActbtnOk_Click);
+            manConOk.Click += new EventHandler(manConOk_Click);
             // manConlblCom
             manConlblCom.Location = new Point(8, 10);
             manConlblCom.Name = "manConlblCom";

@@ -25,7 +25,7 @@ namespace GH615_PC_Utility
         private PanelEx lgnPanel1;
         private LabelX LgnSelectUserLabel;
         private PanelEx lgnNewUserPnl;
-        private LabelX lgnEnterNameBtn;
+        private LabelX lgnEnterNameLbl;
         private TextBoxX lgnEnterNameTxtBox;
         private PanelEx lgnEditPnl;
         private TextBoxX lgnOldNameTxtBox;
@@ -121,7 +121,7 @@ namespace GH615_PC_Utility
             this.lgnUserComboxBox = new ComboBoxEx();
             this.LgnSelectUserLabel = new LabelX();
             this.lgnNewUserPnl = new PanelEx();
-            this.lgnEnterNameBtn = new LabelX();
+            this.lgnEnterNameLbl = new LabelX();
             this.lgnEnterNameTxtBox = new TextBoxX();
             this.lgnCancelBtn1 = new ButtonX();
             this.lgnSaveBtn1 = new ButtonX();
@@ -250,7 +250,7 @@ namespace GH615_PC_Utility
             this.LgnSelectUserLabel.WordWrap = true;
             this.lgnNewUserPnl.CanvasColor = SystemColors.Control;
             this.lgnNewUserPnl.ColorSchemeStyle = eDotNetBarStyle.Office2007;
-            this.lgnNewUserPnl.Controls.Add(this.lgnEnterNameBtn);
+            this.lgnNewUserPnl.Controls.Add(this.lgnEnterNameLbl);
             this.lgnNewUserPnl.Controls.Add(this.lgnEnterNameTxtBox);
             this.lgnNewUserPnl.Controls.Add(this.lgnCancelBtn1);
             this.lgnNewUserPnl.Controls.Add(this.lgnSaveBtn1);
@@ -271,14 +271,14 @@ namespace GH615_PC_Utility
             this.lgnNewUserPnl.StyleMouseOver.BorderColor.ColorSchemePart = eColorSchemePart.ItemHotBorder;
             this.lgnNewUserPnl.StyleMouseOver.ForeColor.ColorSchemePart = eColorSchemePart.ItemHotText;
             this.lgnNewUserPnl.TabIndex = 2;
-            this.lgnEnterNameBtn.Font = new Font("Arial", 8.25f, FontStyle.Bold);
-            this.lgnEnterNameBtn.Location = new Point(0x12, 0x22);
-            this.lgnEnterNameBtn.Name = "lgnEnterNameBtn";
-            this.lgnEnterNameBtn.Size = new Size(0x54, 0x1d);
-            this.lgnEnterNameBtn.TabIndex = 1;
-            this.lgnEnterNameBtn.Text = "Username";
-            this.lgnEnterNameBtn.TextLineAlignment = StringAlignment.Near;
-            this.lgnEnterNameBtn.WordWrap = true;
+            this.lgnEnterNameLbl.Font = new Font("Arial", 8.25f, FontStyle.Bold);
+            this.lgnEnterNameLbl.Location = new Point(0x12, 0x22);
+            this.lgnEnterNameLbl.Name = "lgnEnterNameLbl";
+            this.lgnEnterNameLbl.Size = new Size(0x54, 0x1d);
+            this.lgnEnterNameLbl.TabIndex = 1;
+            this.lgnEnterNameLbl.Text = "Username";
+            this.lgnEnterNameLbl.TextLineAlignment = StringAlignment.Near;
+            this.lgnEnterNameLbl.WordWrap = true;
             this.lgnEnterNameTxtBox.Border.Class = "TextBoxBorder";
             this.lgnEnterNameTxtBox.Location = new Point(0x7c, 0x21);
             this.lgnEnterNameTxtBox.MaxLength = 0x14;
@@ -548,7 +548,7 @@ namespace GH615_PC_Utility
             // Only ASCII letters, digits and backspace (char 8) are accepted from the keyboard.
             // Pasted text is not filtered here, which is why the save handler checks the name
             // again.
-            if ((((e.KeyChar < 'a') || (e.KeyChar > 'z')) && ((e.KeyChar < 'A') || (e.KeyChar > 'Z'))) && (((e.KeyChar < '0') || (e.KeyChar > '9')) && (e.KeyChar != Convert.ToChar(8))))
+            if ((((e.KeyChar < 'a') || (e.KeyChar > 'z')) && ((e.KeyChar < 'A') || (e.KeyChar > 'Z'))) && (((e.KeyChar < '0') || (e.KeyChar > '9')) && (e.KeyChar != Convert.ToChar(Keys.Back))))
             {
                 e.Handled = true;
             }
@@ -570,7 +570,7 @@ namespace GH615_PC_Utility
 
         private void lgnNewNameTxtBox_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if ((((e.KeyChar < 'a') || (e.KeyChar > 'z')) && ((e.KeyChar < 'A') || (e.KeyChar > 'Z'))) && (((e.KeyChar < '0') || (e.KeyChar > '9')) && (e.KeyChar != Convert.ToChar(8))))
+            if ((((e.KeyChar < 'a') || (e.KeyChar > 'z')) && ((e.KeyChar < 'A') || (e.KeyChar > 'Z'))) && (((e.KeyChar < '0') || (e.KeyChar > '9')) && (e.KeyChar != Convert.ToChar(Keys.Back))))
             {
                 e.Handled = true;
             }
@@ -825,7 +825,7 @@ namespace GH615_PC_Utility
                 this.lgnCancelBtn1.Text = clsDB.rm.GetString("btnCancel.Text");
                 this.lgnDeleteBtn.Text = clsDB.rm.GetString("btnDelete.Text");
                 this.lgnEditBtn.Text = clsDB.rm.GetString("btnEdit.Text");
-                this.lgnEnterNameBtn.Text = clsDB.rm.GetString("btnUNm.Text");
+                this.lgnEnterNameLbl.Text = clsDB.rm.GetString("btnUNm.Text");
                 this.lgnNewNameLbl.Text = clsDB.rm.GetString("lgnNewNameLbl.Text");
                 this.lgnNewUserBtn.Text = clsDB.rm.GetString("lgnNewUserBtn.Text");
                 this.lgnOkBtn.Text = clsDB.rm.GetString("lgnOkBtn.Text");
@@ -843,7 +843,7 @@ namespace GH615_PC_Utility
                     this.lgnOldNameLbl.Font = font;
                     this.LgnSelectUserLabel.Font = font;
                     this.lgnNewNameLbl.Font = font;
-                    this.lgnEnterNameBtn.Font = font;
+                    this.lgnEnterNameLbl.Font = font;
                     this.lgnCancelBtn2.Font = font;
                     this.lgnCancelBtn1.Font = font;
                     this.lgnDeleteBtn.Font = font;
@@ -864,14 +864,14 @@ namespace GH615_PC_Utility
             }
         }
 
-        public bool writeLogInfo(int ModelIndex, int UserName)
+        public bool writeLogInfo(int ModelIndex, int UserIndex)
         {
             StreamWriter writer = new StreamWriter(AppDomain.CurrentDomain.BaseDirectory + "LogInfo.ini", false);
             StringBuilder builder = new StringBuilder();
             // Writes the two "key=value" lines that ReadLogName parses by position. The file is
             // overwritten each time, for example "nModelIndex=4\nUserName=2" for the fifth model
             // and third user.
-            builder.Append("nModelIndex=" + ModelIndex.ToString() + "\nUserName=" + UserName.ToString());
+            builder.Append("nModelIndex=" + ModelIndex.ToString() + "\nUserName=" + UserIndex.ToString());
             writer.WriteLine(builder.ToString());
             writer.Close();
             builder = null;
