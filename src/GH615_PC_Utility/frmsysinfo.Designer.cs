@@ -171,14 +171,14 @@ namespace GH615_PC_Utility
 			this.sysInfobtnReset.TabIndex = 72;
 			this.sysInfobtnReset.Text = "Reset";
 			this.sysInfobtnReset.Visible = false;
-			this.sysInfobtnReset.Click += new System.EventHandler(this.buttonX3_Click);
+			this.sysInfobtnReset.Click += new System.EventHandler(this.sysInfobtnReset_Click);
 			this.sysInfobtnEdit.AccessibleRole = AccessibleRole.PushButton;
 			this.sysInfobtnEdit.Location = new System.Drawing.Point(163, 318);
 			this.sysInfobtnEdit.Name = "sysInfobtnEdit";
 			this.sysInfobtnEdit.Size = new System.Drawing.Size(61, 25);
 			this.sysInfobtnEdit.TabIndex = 71;
 			this.sysInfobtnEdit.Text = "Edit";
-			this.sysInfobtnEdit.Click += new System.EventHandler(this.buttonX1_Click);
+			this.sysInfobtnEdit.Click += new System.EventHandler(this.sysInfobtnEdit_Click);
 			this.sysInfobtnClose.AccessibleRole = AccessibleRole.PushButton;
 			this.sysInfobtnClose.DialogResult = DialogResult.Cancel;
 			this.sysInfobtnClose.Location = new System.Drawing.Point(230, 318);
@@ -186,7 +186,7 @@ namespace GH615_PC_Utility
 			this.sysInfobtnClose.Size = new System.Drawing.Size(61, 25);
 			this.sysInfobtnClose.TabIndex = 70;
 			this.sysInfobtnClose.Text = "&Close";
-			this.sysInfobtnClose.Click += new System.EventHandler(this.buttonX2_Click_1);
+			this.sysInfobtnClose.Click += new System.EventHandler(this.sysInfobtnClose_Click);
 			this.sysInfoGP.CanvasColor = SystemColors.Control;
 			this.sysInfoGP.ColorSchemeStyle = eDotNetBarStyle.Office2007;
 			this.sysInfoGP.Controls.Add(this.panEdit);

@@ -87,7 +87,7 @@ namespace GH615_PC_Utility
 				MessageBoxEx.Show(clsDB.rm.GetString("msgSetUICulture").Replace("+", clsDB.CultureInfo), clsDB.msgHead, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
-		private void buttonX1_Click(object sender, EventArgs e)
+		private void sysInfobtnEdit_Click(object sender, EventArgs e)
 		{
 			this.sysInfobtnSave.Visible = true;
 			this.sysInfobtnReset.Visible = true;
@@ -122,18 +122,18 @@ namespace GH615_PC_Utility
 				{
 					'/'
 				});
-				this.nudWeightlb.Value = (decimal)System.Convert.ToInt32(array[0].Replace(" lb", "").ToString());
-				this.nudWeightKg.Value = (decimal)System.Convert.ToInt32(array[1].Replace(" kg", "").ToString());
+				this.nudWeightlb.Value = System.Convert.ToInt32(array[0].Replace(" lb", ""));
+				this.nudWeightKg.Value = System.Convert.ToInt32(array[1].Replace(" kg", ""));
 				array = this.lblHight.Text.Split(new char[]
 				{
 					'/'
 				});
-				this.nudInch.Value = (decimal)System.Convert.ToInt32(array[0].Replace(" Inch", "").ToString());
-				this.nudCM.Value = (decimal)System.Convert.ToInt32(array[1].Replace(" cm", "").ToString());
+				this.nudInch.Value = System.Convert.ToInt32(array[0].Replace(" Inch", ""));
+				this.nudCM.Value = System.Convert.ToInt32(array[1].Replace(" cm", ""));
 				return;
 			}
 			this.lblUName.Text = this.txtUName.Text;
-			DateTime date = System.Convert.ToDateTime(this.dtpDob.Value);
+			DateTime date = this.dtpDob.Value;
 			this.lblDOB.Text = date.Date.ToString("dd-MMM-yyyy");
 			if (this.rbFemale.Checked)
 			{
@@ -154,11 +154,11 @@ namespace GH615_PC_Utility
 			DateTime now = DateTime.Now;
 			return now.Year - dob.Year - (now.Month * 100 + now.Day < dob.Month * 100 + dob.Day ? 1 : 0);
 		}
-		private void buttonX2_Click_1(object sender, EventArgs e)
+		private void sysInfobtnClose_Click(object sender, EventArgs e)
 		{
 			base.Close();
 		}
-		private void buttonX3_Click(object sender, EventArgs e)
+		private void sysInfobtnReset_Click(object sender, EventArgs e)
 		{
 			this.panEdit.Visible = false;
 			this.sysInfobtnSave.Visible = false;
