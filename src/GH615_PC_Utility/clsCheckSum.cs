@@ -12,12 +12,12 @@ namespace GH615_PC_Utility {
             }
             return checkSum;
         }
-        public static string getTimefromSec(double tempDT) {
+        public static string getTimefromSec(double seconds) {
             try {
                 int hours;
                 // Counts from a midnight base so whole days can fold into the hour part. For
                 // example, 90061 seconds is day 2, 01:01:01, which prints as "25:01:01".
-                System.DateTime time = System.Convert.ToDateTime("01-01-01 00:00:00").AddSeconds(tempDT);
+                System.DateTime time = System.Convert.ToDateTime("01-01-01 00:00:00").AddSeconds(seconds);
                 hours = (time.Day - 1) * 24 + time.Hour;
                 return hours.ToString("D2") + ":" + time.ToString("mm:ss");
             } catch {

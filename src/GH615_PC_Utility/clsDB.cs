@@ -255,11 +255,6 @@ namespace GH615_PC_Utility
                     dr[19] = dtRow[17].ToString();
                     TrackData.Rows.Add(dr);
                 }
-                else
-                {
-                    DataTable d = new DataTable();
-                    d = TrackData;
-                }
                 return 1;
             }
             catch { return 2; }
@@ -329,7 +324,6 @@ namespace GH615_PC_Utility
         public int SaveActFileInDB()
         {
             int autoID = genAutoId(2);
-            int i = cmbval;
             // cmbval takes the new id before the -1 check, so it also holds -1 when id generation
             // fails.
             cmbval = autoID;

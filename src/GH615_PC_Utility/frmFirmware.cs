@@ -317,7 +317,7 @@ namespace GH615_PC_Utility
                     this.txtPath.Text = "";
                     return;
                 }
-                this.txtPath.Text = openFileDialog1.FileName.ToString();
+                this.txtPath.Text = openFileDialog1.FileName;
             }
         }
         //Cancel
@@ -389,9 +389,8 @@ namespace GH615_PC_Utility
                 firmbtnBrowse.Enabled = false;
                 this.timer1.Enabled = true;
 
-                ThreadStart ts98 = new ThreadStart(FirmwareUpgrade1000);
-                Thread t98 = new Thread(ts98);
-                t98.Start();
+                Thread upgradeThread = new Thread(new ThreadStart(FirmwareUpgrade1000));
+                upgradeThread.Start();
 
                 #endregion
                 #endregion
@@ -432,9 +431,8 @@ namespace GH615_PC_Utility
                 firmbtnBrowse.Enabled = false;
                 this.timer1.Enabled = true;
 
-                ThreadStart ts98 = new ThreadStart(FirmwareUpgrade);
-                Thread t98 = new Thread(ts98);
-                t98.Start();
+                Thread upgradeThread = new Thread(new ThreadStart(FirmwareUpgrade));
+                upgradeThread.Start();
 
 
                 #endregion
@@ -459,9 +457,8 @@ namespace GH615_PC_Utility
                 firmbtnBrowse.Enabled = false;
                 this.timer1.Enabled = true;
 
-                ThreadStart ts98 = new ThreadStart(FirmwareUpgrade1);
-                Thread t98 = new Thread(ts98);
-                t98.Start();
+                Thread upgradeThread = new Thread(new ThreadStart(FirmwareUpgrade1));
+                upgradeThread.Start();
 
                 #endregion
                 #endregion
