@@ -21,7 +21,8 @@ start_db() {
             mariadb-admin --socket="$SOCK" -uroot -p"$DB_PASSWORD" ping >/dev/null 2>&1 && break
             sleep 0.5
         done
-        mariadb --socket="$SOCK" -uroot -e "ALTER USER root@localhost IDENTIFIED BY '$DB_PASSWORD'" 2>/dev/null
+        # Only a new data folder has a root without password; an existing one refuses this.
+        mariadb --socket="$SOCK" -uroot -e "ALTER USER root@localhost IDENTIFIED BY '$DB_PASSWORD'" 2>/dev/null || true
     fi
     mariadb --socket="$SOCK" -uroot -p"$DB_PASSWORD" < "$ROOT/src/GH615_PC_Utility/DBCon/schema.sql"
 }
